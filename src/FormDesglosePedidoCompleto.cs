@@ -661,10 +661,12 @@ namespace Dalrazo.Sga.Expedicion
                 if (v_ModificaPropuesta == "S")
                 {
                     var bindingSource = this.palesPorUbicacionBindingSource.DataSource as IEnumerable<PalesPorUbicacion>;
-                    // SingleOrDefault throws if the grid holds the same pallet code twice.
+                    // SingleOrDefault throws if the grid holds the same pallet code twice. The scan
+                    // is the full code, so it is compared with CodigoPaleLargo, not the shortened
+                    // CodigoPale shown in the grid.
                     var paleEncontrada = bindingSource.SingleOrDefault(p_pale =>
                     {
-                        return p_pale.CodigoPale == codigoPale;
+                        return p_pale.CodigoPaleLargo == codigoPale;
                     });
 
                     if (paleEncontrada == null)

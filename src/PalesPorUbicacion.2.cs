@@ -2,18 +2,14 @@ using System;
 using System.Data;
 using System.Linq;
 using Dalrazo.Datos;
-using Dalrazo.Datos.DataSets;
 using Dalrazo.Datos.Entidades;
 using Dalrazo.Rf;
 using Dalrazo.Rf.Componentes;
 using Dalrazo.Rf.Expedicion;
-using Dalrazo.Rf.Recepcion;
-using Dalrazo.Rf.Reposicion;
-using Dalrazo.Rf.Reposicion.Vistas;
 
 namespace Dalrazo.Sga.Expedicion
 {
-    public class PalesPorUbicacion
+    public partial class PalesPorUbicacion
     {
         public Ubicacion Ubicacion
         {
@@ -34,6 +30,12 @@ namespace Dalrazo.Sga.Expedicion
         }
 
         public Cantidad Cantidad
+        {
+            get;
+            private set;
+        }
+
+        public Decimal Unid1
         {
             get;
             private set;
@@ -110,7 +112,7 @@ namespace Dalrazo.Sga.Expedicion
         /// "...6789". Null or empty input gives null; a code shorter than numeroCaracteres is
         /// returned whole.
         /// </summary>
-        private static string AcortarCodigoPale(string codigoPale, int numeroCaracteres)
+        internal static string AcortarCodigoPale(string codigoPale, int numeroCaracteres)
         {
             if (string.IsNullOrEmpty(codigoPale)) return null;
             if (numeroCaracteres > codigoPale.Length)return codigoPale;

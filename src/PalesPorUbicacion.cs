@@ -19,7 +19,7 @@ namespace Dalrazo.Sga.Expedicion
         {
             // The pallet code comes from the caller instead of GACAJA_COD. This constructor does
             // not set Cantidad, and it does not use the converter.
-            this.CodigoUbicacion = r.GALOCALIZ_COD;
+            this.Ubicacion = Ubicacion.Crear(r.GALOCALIZ_COD);
             this.CodigoPale = p_codigoLargoPale;
             this.Unid1 = r.QUNI1;
         }
@@ -33,7 +33,7 @@ namespace Dalrazo.Sga.Expedicion
             // value.
             var cantidad = new Dalrazo.Rf.Cantidad(r.QUNI1, convUnidadesArticulo);
 
-            this.CodigoUbicacion = r.GALOCALIZ_COD;
+            this.Ubicacion = Ubicacion.Crear(r.GALOCALIZ_COD);
             this.CodigoPale = r.GACAJA_COD;
             this.Unid1 = r.QUNI1;
             this.Cantidad = cantidad;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Dalrazo.Bd40;
 using Dalrazo.Bd40.Funciones;
-using Dalrazo.Bd40.PreparedStatements;
 
 // ReSharper disable InconsistentNaming
 namespace Dalrazo.Sga.Expedicion.Bd

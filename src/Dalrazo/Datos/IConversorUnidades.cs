@@ -1,0 +1,16 @@
+namespace Dalrazo.Datos
+{
+    /// <summary>
+    /// Convierte cantidades de cualquier artículo entre sus unidades y la unidad de visualización.
+    /// </summary>
+    public interface IConversorUnidades
+    {
+        decimal? ConvertirVisual(string p_gaart_cod, TipoUnidadArticulo p_tipoUnidadArticulo, decimal? p_cantidadVisual);
+
+        decimal? ConvertirAVisual(string p_gaart_cod, TipoUnidadArticulo p_tipoUnidadArticulo, decimal? p_cantidad);
+
+        decimal? ConvertirVisual(string p_gaart_cod, string p_gaunitip_cod, decimal? p_cantidadVisual);
+
+        decimal? ConvertirAVisual(string p_gaart_cod, string p_gaunitip_cod, decimal? p_cantidad);
+    }
+}

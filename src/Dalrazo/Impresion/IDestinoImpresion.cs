@@ -1,0 +1,9 @@
+namespace Dalrazo.Impresion
+{
+    /// <summary>
+    /// Destino al que se envía un documento impreso: una impresora o un fichero PDF.
+    /// </summary>
+    public interface IDestinoImpresion
+    {
+    }
+}

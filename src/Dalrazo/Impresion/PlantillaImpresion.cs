@@ -1,0 +1,23 @@
+using System;
+
+namespace Dalrazo.Impresion
+{
+    /// <summary>
+    /// Plantilla de impresión de un documento (ALBARANES, ALBETIQ...) para un tipo y una opción.
+    /// </summary>
+    public class PlantillaImpresion
+    {
+        public PlantillaImpresion(String documento, String tipo, String opcion, String descripcion)
+        {
+            Documento = documento;
+            Tipo = tipo;
+            Opcion = opcion;
+            Descripcion = descripcion;
+        }
+
+        public String Documento { get; private set; }
+        public String Tipo { get; private set; }
+        public String Opcion { get; private set; }
+        public String Descripcion { get; private set; }
+    }
+}

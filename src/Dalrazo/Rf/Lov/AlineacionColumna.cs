@@ -1,0 +1,8 @@
+namespace Dalrazo.Rf.Lov
+{
+    public enum AlineacionColumna
+    {
+        Izquierda,
+        Derecha
+    }
+}
