@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -22,7 +23,7 @@ namespace Dalrazo.Sga.Expedicion
         private readonly ILineaPedido linea;
         private readonly Articulo articulo;
         private readonly string paramSGA_GAUNITIP_VISUAL;
-        private readonly List<ControladorPalePicking> controladores;
+        private readonly BindingList<ControladorPalePicking> controladores;
         private string ggalbtip_cod;
         private int? n_albaran;
         private Cantidad extraida;
@@ -59,7 +60,7 @@ namespace Dalrazo.Sga.Expedicion
             paramSGA_GAUNITIP_VISUAL = parametros.SGA_GAUNITIP_VISUAL;
 
             etiquetaLinea.Text = FormularioDesglosePedido.DescribirLinea(pedido, linea, articulo, pendiente);
-            controladores = pales.Select(p => new ControladorPalePicking(this, p, PalesPorUbicacion.AcortarCodigoPale(p.Codigo, parametros.EMP_CODIGO_EAN.Length))).ToList();
+            controladores = new BindingList<ControladorPalePicking>(pales.Select(p => new ControladorPalePicking(this, p, PalesPorUbicacion.AcortarCodigoPale(p.Codigo, parametros.EMP_CODIGO_EAN.Length))).ToList());
             controladorPalePickingBindingSource.DataSource = controladores;
         }
 
@@ -81,14 +82,19 @@ namespace Dalrazo.Sga.Expedicion
 
         #region Eventos de los controles
 
-        private void tabla_CellParsing(object sender, DataGridViewCellParsingEventArgs e)
+        /// <summary>
+        /// The quantity typed is what is taken from the pallet selected in the grid.
+        /// </summary>
+        private void textoCantidad_KeyDown(object sender, KeyEventArgs e)
         {
+            var controlador = controladorPalePickingBindingSource.Current as ControladorPalePicking;
             decimal cantidad;
-            if (Decimal.TryParse(Convert.ToString(e.Value), out cantidad))
-            {
-                e.Value = (Cantidad)cantidad;
-                e.ParsingApplied = true;
-            }
+            if (e.KeyCode != Keys.Enter || controlador == null)
+                return;
+            if (Decimal.TryParse(textoCantidad.Text, out cantidad))
+                controlador.Cantidad = cantidad;
+            else
+                CuadroMensaje.Abrir(this, "Introduzca una cantidad válida.");
         }
 
         private void botonAceptar_Click(object sender, EventArgs e)
@@ -127,6 +133,8 @@ namespace Dalrazo.Sga.Expedicion
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
             this.etiquetaLinea = new Dalrazo.Windows.Forms.EtiquetaTexto();
             this.tabla = new Dalrazo.Windows.Forms.Tabla();
+            this.etiquetaCantidad = new System.Windows.Forms.Label();
+            this.textoCantidad = new System.Windows.Forms.TextBox();
             this.columnaPale = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.columnaUbicacion = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.columnaLote = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -142,6 +150,8 @@ namespace Dalrazo.Sga.Expedicion
             // 
             this.marco1.Controls.Add(this.etiquetaLinea);
             this.marco1.Controls.Add(this.tabla);
+            this.marco1.Controls.Add(this.etiquetaCantidad);
+            this.marco1.Controls.Add(this.textoCantidad);
             this.marco1.Text = "Picking";
             // 
             // etiquetaLinea
@@ -167,9 +177,26 @@ namespace Dalrazo.Sga.Expedicion
             this.tabla.Name = "tabla";
             this.tabla.RowHeadersVisible = false;
             this.tabla.RowTemplate.Height = 18;
-            this.tabla.Size = new System.Drawing.Size(232, 182);
+            this.tabla.ReadOnly = true;
+            this.tabla.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.tabla.Size = new System.Drawing.Size(232, 154);
             this.tabla.TabIndex = 1;
-            this.tabla.CellParsing += new System.Windows.Forms.DataGridViewCellParsingEventHandler(this.tabla_CellParsing);
+            // 
+            // etiquetaCantidad
+            // 
+            this.etiquetaCantidad.AutoSize = true;
+            this.etiquetaCantidad.Location = new System.Drawing.Point(4, 266);
+            this.etiquetaCantidad.Name = "etiquetaCantidad";
+            this.etiquetaCantidad.Text = "Cantidad:";
+            // 
+            // textoCantidad
+            // 
+            this.textoCantidad.Location = new System.Drawing.Point(64, 263);
+            this.textoCantidad.Name = "textoCantidad";
+            this.textoCantidad.Size = new System.Drawing.Size(80, 20);
+            this.textoCantidad.TabIndex = 2;
+            this.textoCantidad.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            this.textoCantidad.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textoCantidad_KeyDown);
             // 
             // columnaPale
             // 
@@ -214,7 +241,7 @@ namespace Dalrazo.Sga.Expedicion
             this.botonAceptar.Location = new System.Drawing.Point(161, 293);
             this.botonAceptar.Name = "botonAceptar";
             this.botonAceptar.Size = new System.Drawing.Size(75, 23);
-            this.botonAceptar.TabIndex = 2;
+            this.botonAceptar.TabIndex = 3;
             this.botonAceptar.Text = "&Aceptar";
             this.botonAceptar.Click += new System.EventHandler(this.botonAceptar_Click);
             // 
@@ -244,6 +271,8 @@ namespace Dalrazo.Sga.Expedicion
         private System.ComponentModel.IContainer components = null;
         private Dalrazo.Windows.Forms.EtiquetaTexto etiquetaLinea;
         private Dalrazo.Windows.Forms.Tabla tabla;
+        private System.Windows.Forms.Label etiquetaCantidad;
+        private System.Windows.Forms.TextBox textoCantidad;
         private System.Windows.Forms.DataGridViewTextBoxColumn columnaPale;
         private System.Windows.Forms.DataGridViewTextBoxColumn columnaUbicacion;
         private System.Windows.Forms.DataGridViewTextBoxColumn columnaLote;

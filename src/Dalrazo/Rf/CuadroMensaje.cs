@@ -31,13 +31,12 @@ namespace Dalrazo.Rf
             var panelBotones = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
             if (botones == BotonCuadroMensaje.YesNo)
             {
-                panelBotones.Controls.Add(new Button { Text = "No", DialogResult = DialogResult.No });
+                panelBotones.Controls.Add(new Button { Text = "No", DialogResult = DialogResult.No, TabIndex = 1 });
                 panelBotones.Controls.Add(new Button { Text = "Sí", DialogResult = DialogResult.Yes });
             }
             else
                 panelBotones.Controls.Add(new Button { Text = botones == BotonCuadroMensaje.Ok ? "OK" : "Aceptar", DialogResult = DialogResult.OK });
             AcceptButton = (IButtonControl)panelBotones.Controls[panelBotones.Controls.Count - 1];
-            ActiveControl = (Control)AcceptButton;
 
             Text = "Mensaje";
             ClientSize = new Size(220, 150);
