@@ -140,6 +140,24 @@ namespace Dalrazo.Sga.Expedicion.Tests
         }
 
         [Fact]
+        public void LeerElArticulo_PreparaSuPrimeraLineaPendiente()
+        {
+            var p = new Prueba();
+            p.Mensaje().Elegir(0).Mensaje().Responder<FormularioDesglosePedido>(d =>
+            {
+                Assert.StartsWith("Pedido: PV-1-2\nArtículo: ARROZ1", Buscar(d, "etiquetaLinea").Text);
+                d.DialogResult = DialogResult.Cancel;
+            });
+            p.Ejecutar(() =>
+            {
+                var f = Abrir(p, "PV", "1");
+                Escribir(f, "textoArticulo", "NADA");
+                Escribir(f, "textoArticulo", "(240)ARROZ1");
+            });
+            Assert.Equal("El artículo NADA no tiene líneas pendientes en el pedido.", p.Mensajes[1]);
+        }
+
+        [Fact]
         public void AjustarUnaLinea_LaDejaEnLoServidoMasLoEscrito_SinPasarDeLoDisponible()
         {
             var p = new Prueba();

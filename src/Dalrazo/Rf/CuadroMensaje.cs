@@ -29,14 +29,15 @@ namespace Dalrazo.Rf
         {
             var etiquetaMensaje = new Label { Dock = DockStyle.Fill, Padding = new Padding(8), Text = mensaje };
             var panelBotones = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
+            var aceptar = new Button { Text = botones == BotonCuadroMensaje.Ok ? "OK" : "Aceptar", DialogResult = DialogResult.OK };
             if (botones == BotonCuadroMensaje.YesNo)
             {
-                panelBotones.Controls.Add(new Button { Text = "No", DialogResult = DialogResult.No, TabIndex = 1 });
-                panelBotones.Controls.Add(new Button { Text = "Sí", DialogResult = DialogResult.Yes });
+                panelBotones.Controls.Add(new Button { Text = "No", DialogResult = DialogResult.No });
+                aceptar = new Button { Text = "Sí", DialogResult = DialogResult.Yes };
             }
-            else
-                panelBotones.Controls.Add(new Button { Text = botones == BotonCuadroMensaje.Ok ? "OK" : "Aceptar", DialogResult = DialogResult.OK });
-            AcceptButton = (IButtonControl)panelBotones.Controls[panelBotones.Controls.Count - 1];
+            panelBotones.Controls.Add(aceptar);
+            AcceptButton = aceptar;
+            Shown += (sender, e) => aceptar.Focus();
 
             Text = "Mensaje";
             ClientSize = new Size(220, 150);

@@ -21,9 +21,12 @@ namespace Dalrazo.Rf.Lov
             this.lista = lista;
             this.marco1.Text = lista.TextoTitulo;
 
+            // The widths are the least each column gets: narrower columns share out the rest of
+            // the screen's width in proportion (the scroll bar aside).
+            var factor = Math.Max(1m, (this.tabla.Width - 20m) / Math.Max(1, lista.Columnas.Sum(c => c.AnchoPixeles)));
             foreach (var columna in lista.Columnas)
             {
-                var columnaTabla = new DataGridViewTextBoxColumn { HeaderText = columna.Cabecera, Width = columna.AnchoPixeles, ReadOnly = true };
+                var columnaTabla = new DataGridViewTextBoxColumn { HeaderText = columna.Cabecera, Width = (int)(columna.AnchoPixeles * factor), ReadOnly = true };
                 if (columna.AlineacionValor == AlineacionColumna.Derecha)
                     columnaTabla.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
                 this.tabla.Columns.Add(columnaTabla);
