@@ -203,7 +203,6 @@ namespace Dalrazo.Sga.Expedicion
             this.columnaPale.DataPropertyName = "CodigoAcortado";
             this.columnaPale.HeaderText = "Palé";
             this.columnaPale.Name = "columnaPale";
-            this.columnaPale.ReadOnly = true;
             this.columnaPale.Width = 70;
             // 
             // columnaUbicacion
@@ -211,7 +210,6 @@ namespace Dalrazo.Sga.Expedicion
             this.columnaUbicacion.DataPropertyName = "Ubicacion";
             this.columnaUbicacion.HeaderText = "Ubic.";
             this.columnaUbicacion.Name = "columnaUbicacion";
-            this.columnaUbicacion.ReadOnly = true;
             this.columnaUbicacion.Width = 45;
             // 
             // columnaLote
@@ -219,7 +217,6 @@ namespace Dalrazo.Sga.Expedicion
             this.columnaLote.DataPropertyName = "Lote";
             this.columnaLote.HeaderText = "Lote";
             this.columnaLote.Name = "columnaLote";
-            this.columnaLote.ReadOnly = true;
             this.columnaLote.Width = 48;
             // 
             // columnaCantidad
