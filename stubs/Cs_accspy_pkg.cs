@@ -27,7 +27,7 @@ namespace Dalrazo.Bd.Utilidades
         public string DIME_SI_TOTALMENTE_SERVIDO_SN(string p_empgrupo_cod, string p_emp_cod, string p_tip_vc, string p_ggpedtip_cod, int p_n_pedido)
         {
             return Datos.LineasPedido(p_empgrupo_cod, p_emp_cod, p_tip_vc, p_ggpedtip_cod, p_n_pedido)
-                .All(l => l.Dec("C_SERV1") >= l.Dec("C_UNI1") || l.Cad("HIST_SN") == "S") ? "S" : "N";
+                .All(l => l.Dec("C_SERV1") + l.Dec("C_PREP1") >= l.Dec("C_UNI1")) ? "S" : "N";
         }
 
         public string DAME_OBSER_PEDIDO(string p_empgrupo_cod, string p_emp_cod, string p_tip_vc, string p_ggpedtip_cod, int p_n_pedido, string p_obstip)
@@ -56,7 +56,11 @@ namespace Dalrazo.Bd.Utilidades
             return id;
         }
 
-        /// <summary>Servidor de correo: escribe cada mensaje pendiente (o solo p_id_mensaje) como "ID.txt" en CarpetaCorreo.</summary>
+        /// <summary>
+        /// Servidor de correo: escribe cada mensaje pendiente (o solo p_id_mensaje) como "ID.txt" en
+        /// CarpetaCorreo. Uno cuyo adjunto no existe no se envía: queda pendiente y va a la bandeja
+        /// un aviso del fallo para el usuario p_usrtmensa_err, "ID.error.txt".
+        /// </summary>
         public void ENVIAR_MENSAJES(decimal? p_id_mensaje, string p_usrtmensa_err)
         {
             var mensajes = Datos.Filas("MENSAJES").Where(m => m.Cad("ENVIADO_SN") != "S" && (!p_id_mensaje.HasValue || m.EntN("ID") == (int)p_id_mensaje.Value))
@@ -66,6 +70,16 @@ namespace Dalrazo.Bd.Utilidades
             Directory.CreateDirectory(CarpetaCorreo);
             foreach (var m in mensajes)
             {
+                if (!File.Exists(m.Cad("FICHERO")))
+                {
+                    File.WriteAllLines(Path.Combine(CarpetaCorreo, m.EntN("ID") + ".error.txt"), new[]
+                    {
+                        "Para: " + p_usrtmensa_err,
+                        "Asunto: No se ha enviado el mensaje " + m.EntN("ID"),
+                        "No existe el adjunto: " + m.Cad("FICHERO"),
+                    });
+                    continue;
+                }
                 File.WriteAllLines(Path.Combine(CarpetaCorreo, m.EntN("ID") + ".txt"), new[]
                 {
                     "Para: " + m.Cad("PARA"),

@@ -163,6 +163,8 @@ namespace Dalrazo.Bd.Utilidades
                 throw new Exception(String.Format("El palé {0} no está disponible.", p_gacaja_cod));
             if (caja.Cad("GAART_COD") != linea.Cad("GAART_COD"))
                 throw new Exception(String.Format("El palé {0} no es del artículo {1}.", p_gacaja_cod, linea.Cad("GAART_COD")));
+            if (caja.Cad("GALMACEN_COD") != linea.Cad("GALMACEN_COD"))
+                throw new Exception(String.Format("El palé {0} no es del almacén {1}.", p_gacaja_cod, linea.Cad("GALMACEN_COD")));
 
             var completo = !p_c_uni1.HasValue;
             var cantidad = completo ? caja.Dec("C_UNI1") : p_c_uni1.Value;
@@ -202,8 +204,11 @@ namespace Dalrazo.Bd.Utilidades
             int? n_bulto = null;
             if (p_n_bulto.HasValue)
             {
-                if (datos.Buscar("GVBULTO", p_empgrupo_cod, p_emp_cod, p_tip_vc, p_ggpedtip_cod, p_n_pedido, p_n_bulto.Value) == null)
+                var bulto = datos.Buscar("GVBULTO", p_empgrupo_cod, p_emp_cod, p_tip_vc, p_ggpedtip_cod, p_n_pedido, p_n_bulto.Value);
+                if (bulto == null)
                     throw new Exception(String.Format("No existe el bulto {0} del pedido {1}/{2}.", p_n_bulto, p_ggpedtip_cod, p_n_pedido));
+                if (bulto.EntN("N_ALBARAN").HasValue)
+                    throw new Exception(String.Format("El bulto {0} ya está en el albarán {1}/{2}.", p_n_bulto, bulto.Cad("GGALBTIP_COD"), bulto.EntN("N_ALBARAN")));
                 n_bulto = p_n_bulto;
             }
             else if (!String.IsNullOrEmpty(p_gvpalletip_cod))
@@ -230,7 +235,6 @@ namespace Dalrazo.Bd.Utilidades
                 caja["C_UNI1"] = caja.Dec("C_UNI1") - cantidad;
                 caja["ESTADO"] = "AB";
             }
-            caja["F_ULT_MOV"] = DateTime.Today;
             linea["C_PREP1"] = linea.Dec("C_PREP1") + cantidad;
 
             p_ggalbtip_cod = ggalbtip_cod;
@@ -241,7 +245,8 @@ namespace Dalrazo.Bd.Utilidades
         /// <summary>
         /// Confirma lo preparado del pedido en su albarán abierto (el indicado, si no el abierto del
         /// pedido que tenga algo preparado, si no el primero abierto): lo preparado pasa a servido,
-        /// los palés completos salen del stock y el albarán queda expedido.
+        /// los palés completos y los abiertos que quedan a cero salen del stock y el albarán queda
+        /// expedido.
         /// </summary>
         public void GGPEDLCAJA_CONFIRMA(string p_empgrupo_cod, string p_emp_cod, string p_tip_vc, string p_ggpedtip_cod, int p_n_pedido,
             ref string p_ggalbtip_cod, ref int? p_n_albaran, out string p_mensaje_info)
@@ -291,7 +296,7 @@ namespace Dalrazo.Bd.Utilidades
                     linea["C_PREP1"] = Math.Max(0m, linea.Dec("C_PREP1") - l.Dec("C_UNI1"));
                 }
                 var caja = datos.Buscar("GACAJA", p_empgrupo_cod, l.Cad("GACAJA_COD"));
-                if (caja != null && caja.Cad("EXPEDICION_SN") == "S")
+                if (caja != null && (caja.Cad("EXPEDICION_SN") == "S" || caja.Dec("C_UNI1") == 0))
                 {
                     caja["ESTADO"] = "B";
                     caja["F_ULT_MOV"] = albaran["F_ALBARAN"];
@@ -365,7 +370,8 @@ namespace Dalrazo.Bd.Utilidades
 
         /// <summary>
         /// Líneas del pedido para PedidoVenta.Obtener: artículo, almacén, pendiente en primera y
-        /// segunda unidad, preparado y disponible (primera unidad).
+        /// segunda unidad, preparado y disponible (primera unidad); lo disponible incluye lo ya
+        /// preparado para la línea.
         /// </summary>
         public Rf_sga_pkg__DAME_LINEAS_PEDIDO_RES[] DAME_LINEAS_PEDIDO(string p_empgrupo_cod, string p_emp_cod, string p_tip_vc, string p_ggpedtip_cod,
             int p_n_pedido)
@@ -389,7 +395,7 @@ namespace Dalrazo.Bd.Utilidades
                     C_PEND2 = String.IsNullOrEmpty(uni2) ? null
                         : Global.GAUNITIP_C_CONVER_GAART(transaccion, p_empgrupo_cod, l.Cad("GAART_COD"), DateTime.Today, uni1, null, uni2, pendiente),
                     C_PREP1 = l.Dec("C_PREP1"),
-                    C_DISPO1 = datos.CajasDisponibles(p_empgrupo_cod, l.Cad("GAART_COD"), l.Cad("GALMACEN_COD")).Sum(c => c.Dec("C_UNI1")),
+                    C_DISPO1 = datos.CajasDisponibles(p_empgrupo_cod, l.Cad("GAART_COD"), l.Cad("GALMACEN_COD")).Sum(c => c.Dec("C_UNI1")) + l.Dec("C_PREP1"),
                 };
             }).ToArray();
         }

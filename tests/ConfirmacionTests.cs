@@ -8,8 +8,8 @@ using static Dalrazo.Sga.Expedicion.Tests.Prueba;
 namespace Dalrazo.Sga.Expedicion.Tests
 {
     /// <summary>
-    /// Confirming PV/1 with pallet ...010 prepared on AV/1: the note, its labels and print, the
-    /// e-mail, the bespoke procedure and the pending lines.
+    /// Confirming PV/1 with pallet ...010 and all of the open pallet ...096 prepared on AV/1: the
+    /// note, its labels and print, the e-mail, the bespoke procedure and the pending lines.
     /// </summary>
     public class ConfirmacionTests
     {
@@ -21,6 +21,7 @@ namespace Dalrazo.Sga.Expedicion.Tests
                 string tipo = "AV", linea = null, mensaje;
                 int? numero = 1;
                 c.Rf_sga_pkg.CONFIRMA_GACAJACONT("G1", "E1", "V", "PV", 1, 1, "084123450000000010", null, ref tipo, ref numero, ref linea, gvpalletip_cod, null, out mensaje);
+                c.Rf_sga_pkg.CONFIRMA_GACAJACONT("G1", "E1", "V", "PV", 1, 2, "084123450000000096", 120m, ref tipo, ref numero, ref linea, null, null, out mensaje);
             });
             p.Mensaje().Elegir(0).Mensaje(DialogResult.Yes).Mensaje();
             return p;
@@ -50,10 +51,11 @@ namespace Dalrazo.Sga.Expedicion.Tests
              .Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes);
             Assert.Equal("", Confirmar(p));
 
-            Assert.Equal("Albarán AV/1: 1 palé en 1 línea.", p.Mensajes[2]);
+            Assert.Equal("Albarán AV/1: 2 palés en 2 líneas.", p.Mensajes[2]);
             Assert.Equal("Se ha generado el albarán AV/1.", p.Mensajes[5]);
             Assert.Equal("E", p.Fila("GGALBCAB", "G1", "E1", "V", "AV", 1)["ESTADO"]);
             Assert.Equal(1440m, p.Linea(1, 1)["C_SERV1"]);
+            Assert.Equal("B", p.Fila("GACAJA", "G1", "084123450000000096")["ESTADO"]);
             Assert.True(File.Exists(Path.Combine(p.Carpeta, "impresoras", "ETIQUETAS", "ALBETIQ_AV_1.pdf")));
             Assert.Equal("S", p.Fila("GVBULTO", "G1", "E1", "V", "PV", 1, 2)["IMPRESO_SN"]);
             Assert.StartsWith("%PDF-1.4", File.ReadAllText(Path.Combine(p.Carpeta, "impresoras", "ALBARANES", "ALBARANES_AV_1.pdf")));
@@ -91,7 +93,9 @@ namespace Dalrazo.Sga.Expedicion.Tests
             Assert.Equal("", Confirmar(p));
 
             Assert.Equal("Error imprimiendo el albarán:\nNo existe la plantilla de impresión ALBARANES del tipo AV con la opción 1.".Replace("\n", System.Environment.NewLine), p.Mensajes[4]);
-            Assert.True(File.Exists(Path.Combine(p.Carpeta, "correo", "1.txt")));
+            // No PDF was made, so the e-mail is not sent and SGA_ALBARANES_USRTMENSA_ERR is told.
+            Assert.Equal("N", p.Fila("MENSAJES", 1)["ENVIADO_SN"]);
+            Assert.Equal("Para: ADMIN", File.ReadAllLines(Directory.GetFiles(Path.Combine(p.Carpeta, "correo")).Single())[0]);
         }
     }
 }

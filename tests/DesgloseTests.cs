@@ -65,6 +65,8 @@ namespace Dalrazo.Sga.Expedicion.Tests
             Assert.Equal(Pale010, linea["GACAJA_COD"]);
             Assert.Equal(720m, linea["C_UNI1"]);
             Assert.Equal("S", p.Fila("GACAJA", "G1", Pale010)["EXPEDICION_SN"]);
+            // The pallet's last movement takes the date of note AV/1.
+            Assert.Equal(new System.DateTime(2026, 12, 10), p.Fila("GACAJA", "G1", Pale010)["F_ULT_MOV"]);
         }
 
         [Fact]
@@ -113,7 +115,7 @@ namespace Dalrazo.Sga.Expedicion.Tests
         }
 
         [Fact]
-        public void UnPaleSeMeteEnUnBultoNuevoYOtroEnUnoYaCreado()
+        public void UnPaleSeMeteEnUnBultoNuevoYOtroEnUnoYaCreado_NoEnUnoDeOtroAlbaran()
         {
             var p = new Prueba();
             p.Linea(1, 1)["C_UNI1"] = 3000m;
@@ -125,6 +127,7 @@ namespace Dalrazo.Sga.Expedicion.Tests
                     Pulsar(c, "btnExtraer");
                     Pale(c, Pale027);
                     Pulsar(c, "btnExtraer");
+                    Pulsar(c, "btnExtraer");
                     c.DialogResult = DialogResult.Cancel;
                 })
                 .Mensaje(DialogResult.Yes)
@@ -134,6 +137,9 @@ namespace Dalrazo.Sga.Expedicion.Tests
                     Assert.Equal(new[] { "AME", "CAJ", "EUR", "MED" }, Celdas(tipos, "tabla", 0));
                     ElegirFila(tipos, 2);
                 })
+                .Mensaje(DialogResult.Yes)
+                .Responder<FormularioSeleccionBulto>(bultos => Pulsar(bultos, "botonSeleccionar"))
+                .Mensaje()
                 .Mensaje(DialogResult.Yes)
                 .Responder<FormularioSeleccionBulto>(bultos =>
                 {
@@ -150,6 +156,8 @@ namespace Dalrazo.Sga.Expedicion.Tests
             Desglose(p, d => d.DialogResult = DialogResult.Cancel);
             p.Ejecutar(() => PrepararLinea(p));
 
+            // Package 1 is on the shipped note AV/4.
+            Assert.Equal("Se ha producido un error en la extracción de completo:\nEl bulto 1 ya está en el albarán AV/4.", p.Mensajes[3]);
             var bulto = p.Fila("GVBULTO", "G1", "E1", "V", "PV", 1, 2);
             Assert.Equal("EUR", bulto["GVPALLETIP_COD"]);
             Assert.Equal("084123450000000157", bulto["GACAJA_COD"]);
@@ -200,11 +208,15 @@ namespace Dalrazo.Sga.Expedicion.Tests
         public void PickingOriginal_LeeElPaleYLaCantidad()
         {
             var p = new Prueba();
+            p.Fila("GACAJA", "G1", Pale027)["GALMACEN_COD"] = "A2";
             p.Mensaje().Elegir(0);
             Desglose(p, d => Pulsar(d, "botonPicking"))
                 .Mensaje()
                 .Responder<FormularioDesglosePedidoPicking>(o =>
                 {
+                    Pulsar(o, "botonAceptar");
+                    Pale(o, Pale027);
+                    Buscar(o, "textoCantidad").Text = "100";
                     Pulsar(o, "botonAceptar");
                     Pale(o, PalePicking);
                     Buscar(o, "textoCantidad").Text = "200";
@@ -212,7 +224,7 @@ namespace Dalrazo.Sga.Expedicion.Tests
                     Buscar(o, "textoCantidad").Text = "100";
                     Pulsar(o, "botonAceptar");
                 })
-                .Mensaje().Mensaje();
+                .Mensaje().Mensaje().Mensaje();
             Desglose(p, d =>
             {
                 Assert.Contains("Pendiente: 740", Buscar(d, "etiquetaLinea").Text);
@@ -223,6 +235,7 @@ namespace Dalrazo.Sga.Expedicion.Tests
             {
                 "Las existencias no son suficientes.",
                 "La etiqueta leída no identifica un SSCC.",
+                "El palé " + Pale027 + " no es del almacén A1.",
                 "El palé " + PalePicking + " no tiene tanta cantidad: reaprovisione el picking.",
             }, p.Mensajes.Skip(1));
             Assert.Equal(50m, p.Fila("GACAJA", "G1", PalePicking)["C_UNI1"]);

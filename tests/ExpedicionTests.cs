@@ -78,15 +78,18 @@ namespace Dalrazo.Sga.Expedicion.Tests
         [Theory]
         [InlineData("99", "No existe el pedido PV-99.")]
         [InlineData("", "Introduzca el número del pedido.")]
-        public void UnPedidoQueNoExisteOSinNumero_NoSeAbre(string numero, string mensaje)
+        public void UnPedidoQueNoExisteOSinNumero_NoSeAbreYDejaLaPantallaSinPedido(string numero, string mensaje)
         {
             var p = new Prueba();
-            p.Mensaje();
+            p.Mensaje().Elegir(0).Mensaje();
             p.Ejecutar(() =>
             {
-                var f = Abrir(p, "PV", numero);
-                Assert.Equal(new[] { mensaje }, p.Mensajes);
+                var f = Abrir(p, "PV", "1");
+                Escribir(f, "textoNumero", numero);
+                Assert.Equal(mensaje, p.Mensajes[1]);
                 Assert.Empty(Celdas(f, "tablaLineas", 1));
+                Assert.Equal("", Buscar(f, "etiquetaAlbaranActual").Text);
+                Assert.False(Buscar(f, "botonConfirmar").Enabled);
             });
         }
 
@@ -114,23 +117,32 @@ namespace Dalrazo.Sga.Expedicion.Tests
         }
 
         [Fact]
-        public void UnPedidoServidoSinLineasPendientes_SeOfreceConfirmar()
+        public void UnPedidoTodoPreparado_SeOfreceConfirmarYSeConfirmaSuAlbaran()
         {
             var p = new Prueba();
-            p.Mensaje(DialogResult.No);
+            p.Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes).Mensaje()
+             .Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes).Mensaje()
+             .Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes);
             p.Ejecutar(() =>
             {
                 var f = Abrir(p, "PV", "3");
-                Assert.Equal(new[] { "El pedido PV-3 no tiene líneas pendientes. ¿Desea confirmarlo?" }, p.Mensajes);
                 Assert.Equal("", Buscar(f, "textoNumero").Text);
             });
+            Assert.Equal("El pedido PV-3 no tiene líneas pendientes. ¿Desea confirmarlo?", p.Mensajes[0]);
+            Assert.Equal("Albarán AV/3: 2 palés en 2 líneas.", p.Mensajes[2]);
+            Assert.Equal("E", p.Fila("GGALBCAB", "G1", "E1", "V", "AV", 3)["ESTADO"]);
+            Assert.Equal(720m, p.Linea(3, 1)["C_SERV1"]);
+            Assert.Equal("B", p.Fila("GACAJA", "G1", "084123450000000119")["ESTADO"]);
+            Assert.Equal("S", p.Fila("GVBULTO", "G1", "E1", "V", "PV", 3, 1)["IMPRESO_SN"]);
+            Assert.True(File.Exists(Path.Combine(p.Carpeta, "impresoras", "ETIQUETAS", "ALBETIQ_AV_3.pdf")));
+            Assert.True(File.Exists(Path.Combine(p.Carpeta, "impresoras", "ALBARANES", "ALBARANES_AV_3.pdf")));
         }
 
         [Fact]
-        public void UnPedidoSinLineasPendientesNiServido_DaElErrorDeHistorico()
+        public void UnPedidoHistoricoSinServir_DaElErrorDeHistorico()
         {
             var p = new Prueba();
-            p.Linea(2, 1)["C_PREP1"] = 2500m;
+            p.Linea(2, 1)["HIST_SN"] = "S";
             p.Mensaje();
             p.Ejecutar(() =>
             {
@@ -158,20 +170,32 @@ namespace Dalrazo.Sga.Expedicion.Tests
         }
 
         [Fact]
-        public void AjustarUnaLinea_LaDejaEnLoServidoMasLoEscrito_SinPasarDeLoDisponible()
+        public void AjustarUnaLinea_LaDejaEnLoServidoMasLoEscrito_SinPasarDeLoDisponibleConLoPreparado()
         {
+            // In boxes of 12: 3 pallets of AGUA15 prepared (180 boxes), 870 UN still in stock.
             var p = new Prueba();
+            p.Parametro("SGA_GAUNITIP_VISUAL", "PRESEN");
+            p.Conector.Ejecutar(c =>
+            {
+                foreach (var caja in new[] { "084123450000000010", "084123450000000027", "084123450000000034" })
+                {
+                    string tipo = "AV", linea = null, mensaje;
+                    int? numero = 1;
+                    c.Rf_sga_pkg.CONFIRMA_GACAJACONT("G1", "E1", "V", "PV", 1, 1, caja, null, ref tipo, ref numero, ref linea, null, null, out mensaje);
+                }
+            });
             p.Mensaje().Elegir(0).Mensaje();
             p.Ejecutar(() =>
             {
                 var f = Abrir(p, "PV", "1");
-                Escribir(f, "textoCantidadPreparada", "5000");
-                Assert.Equal(string.Format(Mensajes.ErrorCantidadPreparadaSuperaDisponible, 5000, 3030, System.Environment.NewLine), p.Mensajes[1]);
+                Assert.Equal("CAJ", Buscar(f, "etiquetaUnidad").Text);
+                Escribir(f, "textoCantidadPreparada", "253");
+                Assert.Equal(string.Format(Mensajes.ErrorCantidadPreparadaSuperaDisponible, 253, new Cantidad(252.5m), System.Environment.NewLine), p.Mensajes[1]);
                 Assert.Equal(1560m, p.Linea(1, 1)["C_UNI1"]);
 
-                Escribir(f, "textoCantidadPreparada", "100");
-                Assert.Equal(820m, p.Linea(1, 1)["C_UNI1"]);
-                Assert.Equal("100", Celdas(f, "tablaLineas", 2)[0]);
+                Escribir(f, "textoCantidadPreparada", "180");
+                Assert.Equal(2880m, p.Linea(1, 1)["C_UNI1"]);
+                Assert.Equal("0", Celdas(f, "tablaLineas", 2)[0]);
             });
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Dalrazo.Bd.Utilidades;
 using Dalrazo.Datos;
 using Dalrazo.Datos.Entidades;
 using Dalrazo.Rf.Componentes;
@@ -160,6 +161,7 @@ namespace Dalrazo.Rf.PreparacionAlbaran
             Int32 numero;
             if (!Int32.TryParse(textoNumero.Text, out numero))
             {
+                NuevoPedido();
                 CuadroMensaje.Abrir(this, "Introduzca el número del pedido.");
                 return;
             }
@@ -167,6 +169,7 @@ namespace Dalrazo.Rf.PreparacionAlbaran
             String mensaje;
             if (!ValidarPedido(textoTipo.Text, numero, out mensaje))
             {
+                NuevoPedido();
                 CuadroMensaje.Abrir(this, mensaje);
                 return;
             }
@@ -176,6 +179,8 @@ namespace Dalrazo.Rf.PreparacionAlbaran
                 ConPedidoSinLineasPendientes(pedido);
             else if (ComprobarYSeleccionarAlbaran(pedido))
                 CambiarPedido(pedido);
+            else
+                NuevoPedido();
         }
 
         private void RellenarLineas()
@@ -199,7 +204,18 @@ namespace Dalrazo.Rf.PreparacionAlbaran
         {
             var linea = LineaSeleccionada;
             textoCantidadPreparada.Text = linea == null ? "" : linea.CantidadPreparada.ToString();
-            etiquetaUnidad.Text = linea == null ? "" : linea.Articulo.PrimeraUnidad;
+            etiquetaUnidad.Text = linea == null ? "" : Conector.Ejecutar(contexto => ObtenerUnidadVisual(contexto, linea.Articulo));
+        }
+
+        /// <summary>
+        /// Unidad en que se muestran las cantidades del artículo (SGA_GAUNITIP_VISUAL): su primera
+        /// unidad o la de presentación.
+        /// </summary>
+        private String ObtenerUnidadVisual(IContexto contexto, Articulo articulo)
+        {
+            String primeraUnidad, unidadPresentacion;
+            Gaart_pkg.DAME_UNIDADES_ARTICULO(contexto.Transaccion, Empresa.Grupo.Codigo, articulo.Codigo, out primeraUnidad, out unidadPresentacion, null);
+            return contexto.ObtenerParametroDalrazo("SGA_GAUNITIP_VISUAL", Empresa, "UNI1").Valor == "PRESEN" ? unidadPresentacion : primeraUnidad;
         }
 
         private void PrepararLineaSeleccionada()
@@ -229,8 +245,8 @@ namespace Dalrazo.Rf.PreparacionAlbaran
         }
 
         /// <summary>
-        /// Ajusta la línea a la cantidad preparada escrita: su cantidad pasa a ser la servida más
-        /// la escrita.
+        /// Ajusta la línea a la cantidad preparada escrita (en la unidad de visualización): su
+        /// cantidad pasa a ser la servida más la escrita, en la primera unidad.
         /// </summary>
         private void AjustarLinea()
         {
@@ -249,7 +265,12 @@ namespace Dalrazo.Rf.PreparacionAlbaran
                 return;
             }
 
-            Conector.Ejecutar(contexto => ModificarLinea(contexto, Empresa, Pedido, linea, ObtenerCantidadServida(contexto, Empresa, Pedido, linea) + cantidad));
+            Conector.Ejecutar(contexto =>
+            {
+                var preparada = Global.GAUNITIP_C_CONVER_GAART(contexto.Transaccion, Empresa.Grupo.Codigo, linea.Articulo.Codigo, DateTime.Today,
+                    ObtenerUnidadVisual(contexto, linea.Articulo), null, linea.Articulo.PrimeraUnidad, cantidad).Value;
+                ModificarLinea(contexto, Empresa, Pedido, linea, ObtenerCantidadServida(contexto, Empresa, Pedido, linea) + preparada);
+            });
             CambiarPedido(ObtenerPedido(Pedido.Tipo, Pedido.Numero));
         }
 
