@@ -90,6 +90,7 @@ namespace Dalrazo.Sga.Expedicion.Tests
                 Assert.Empty(Celdas(f, "tablaLineas", 1));
                 Assert.Equal("", Buscar(f, "etiquetaAlbaranActual").Text);
                 Assert.False(Buscar(f, "botonConfirmar").Enabled);
+                Assert.Equal("", Buscar(f, "textoNumero").Text);
             });
         }
 
