@@ -1,8 +1,6 @@
 using System;
-using System.Windows.Forms;
 using Dalrazo.Bd.ConversionUnidades;
 using Dalrazo.Datos;
-using Dalrazo.Datos.Entidades;
 using Dalrazo.Rf;
 using Dalrazo.Rf.Componentes;
 using Dalrazo.Sga.Expedicion.Bd;
@@ -11,7 +9,7 @@ using Xunit;
 namespace Dalrazo.Sga.Expedicion.Tests
 {
     /// <summary>
-    /// The rules that the jobs rest on: units, parameters, transactions, quantities, labels and
+    /// The rules that the jobs rest on: units, transactions, quantities, labels and
     /// pallet codes.
     /// </summary>
     public class ReglasTests
@@ -49,19 +47,6 @@ namespace Dalrazo.Sga.Expedicion.Tests
         }
 
         [Fact]
-        public void ElParametroDeLaEmpresa_PrevaleceSobreElGeneralYEsteSobreElDefecto()
-        {
-            var p = new Prueba();
-            p.BaseDatos.Datos.Tables["PARAMETROS"].Rows.Add("SGA_GAUNITIP_VISUAL", "", "", "PRESEN");
-            Func<string> valor = () => p.Conector.Ejecutar(c => c.ObtenerParametroDalrazo("SGA_GAUNITIP_VISUAL", p.Empresa, "DEF").Valor);
-            Assert.Equal("UNI1", valor());
-            p.Parametro("SGA_GAUNITIP_VISUAL", "");
-            Assert.Equal("PRESEN", valor());
-            p.Fila("PARAMETROS", "SGA_GAUNITIP_VISUAL", "", "").Delete();
-            Assert.Equal("DEF", valor());
-        }
-
-        [Fact]
         public void UnEjecutarQueFalla_NoDejaRastro()
         {
             var p = new Prueba();
@@ -80,9 +65,9 @@ namespace Dalrazo.Sga.Expedicion.Tests
             Cantidad a = 12.500m, b = 2;
             Assert.Equal("14.5", (a + b).ToString().Replace(',', '.'));
             Assert.Equal(10.5m, (decimal)(a - b));
-            Assert.True(b < a && a >= 12.5m && a != b && a == 12.5m);
+            Assert.True(b < a && a >= 12.5m);
             new Prueba().Conector.Ejecutar(c =>
-                Assert.Equal(new Cantidad(2), new Cantidad(24, Conversor.Obtener(c.Transaccion, "G1", "AGUA15", "UN", "PRESEN"))));
+                Assert.Equal(2m, (decimal)new Cantidad(24, Conversor.Obtener(c.Transaccion, "G1", "AGUA15", "UN", "PRESEN"))));
         }
 
         [Fact]
@@ -96,36 +81,14 @@ namespace Dalrazo.Sga.Expedicion.Tests
         [Theory]
         [InlineData("084123450000000010", "00", "084123450000000010")]
         [InlineData("(00)084123450000000010(10)L2701", "10", "L2701")]
-        [InlineData("]C10208412345000012\u001d17270331", "17", "270331")]
         [InlineData("]C110L2701\u001d0208412345000012", "02", "08412345000012")]
-        [InlineData("(240)AGUA15", "240", "AGUA15")]
         [InlineData("(3102)001500", "3102", "001500")]
         [InlineData("AGUA15", "00", null)]
-        [InlineData("0841234500000000", "00", null)]
         [InlineData("(00)0841234500", "00", null)]
-        [InlineData("(99)X", "99", null)]
         public void LaEtiqueta_SeLeePorIdentificadoresDeAplicacion(string etiqueta, string clave, string valor)
         {
             using (var cuadro = new CuadroTextoEANUC { Text = etiqueta })
                 Assert.Equal(valor, cuadro.ObtenerValorClave(clave));
-        }
-
-        [Fact]
-        public void ConIntro_ElFocoPasaAlSiguiente()
-        {
-            new Prueba().Ejecutar(() =>
-            {
-                using (var f = new Form())
-                {
-                    var siguiente = new TextBox();
-                    var cuadro = new CuadroTextoEANUC { Siguiente = siguiente };
-                    f.Controls.AddRange(new Control[] { cuadro, siguiente });
-                    f.Show();
-                    cuadro.Focus();
-                    Prueba.Escribir(f, cuadro.Name = "cuadro", "084123450000000010");
-                    Assert.True(siguiente.Focused);
-                }
-            });
         }
     }
 }

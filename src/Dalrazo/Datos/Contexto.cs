@@ -78,7 +78,7 @@ namespace Dalrazo.Datos
             if (descripcion == null)
                 throw new Exception(String.Format("No existe la plantilla de impresión {0} del tipo {1} con la opción {2}.", documento, tipo, opcion));
 
-            return new PlantillaImpresion(documento, tipo, opcion, (String)descripcion);
+            return new PlantillaImpresion(documento, (String)descripcion);
         }
 
         public void Imprimir(PlantillaImpresion plantilla, IDictionary<String, Object> parametros, IDestinoImpresion destino)

@@ -7,17 +7,13 @@ namespace Dalrazo.Impresion
     /// </summary>
     public class PlantillaImpresion
     {
-        public PlantillaImpresion(String documento, String tipo, String opcion, String descripcion)
+        public PlantillaImpresion(String documento, String descripcion)
         {
             Documento = documento;
-            Tipo = tipo;
-            Opcion = opcion;
             Descripcion = descripcion;
         }
 
         public String Documento { get; private set; }
-        public String Tipo { get; private set; }
-        public String Opcion { get; private set; }
         public String Descripcion { get; private set; }
     }
 }

@@ -43,16 +43,6 @@ namespace Dalrazo.Rf
             return new Cantidad(a.valor - b.valor);
         }
 
-        public static Boolean operator ==(Cantidad a, Cantidad b)
-        {
-            return a.valor == b.valor;
-        }
-
-        public static Boolean operator !=(Cantidad a, Cantidad b)
-        {
-            return a.valor != b.valor;
-        }
-
         public static Boolean operator <(Cantidad a, Cantidad b)
         {
             return a.valor < b.valor;
@@ -71,16 +61,6 @@ namespace Dalrazo.Rf
         public static Boolean operator >=(Cantidad a, Cantidad b)
         {
             return a.valor >= b.valor;
-        }
-
-        public override Boolean Equals(Object obj)
-        {
-            return obj is Cantidad && ((Cantidad)obj).valor == valor;
-        }
-
-        public override Int32 GetHashCode()
-        {
-            return valor.GetHashCode();
         }
 
         /// <summary>

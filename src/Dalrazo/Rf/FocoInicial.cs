@@ -10,10 +10,7 @@ namespace Dalrazo.Rf
     {
         public FocoInicial(Form formulario, Control control)
         {
-            Control = control;
-            formulario.Shown += (sender, e) => Control.Focus();
+            formulario.Shown += (sender, e) => control.Focus();
         }
-
-        public Control Control { get; private set; }
     }
 }

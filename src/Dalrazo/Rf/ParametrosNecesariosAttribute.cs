@@ -10,9 +10,6 @@ namespace Dalrazo.Rf
     {
         public ParametrosNecesariosAttribute(params String[] parametros)
         {
-            Parametros = parametros;
         }
-
-        public String[] Parametros { get; private set; }
     }
 }

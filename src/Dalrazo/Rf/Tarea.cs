@@ -7,13 +7,10 @@ namespace Dalrazo.Rf
     /// </summary>
     public class Tarea
     {
-        private Tarea(String descripcion, Action<Tarea> accion)
+        private Tarea(Action<Tarea> accion)
         {
-            Descripcion = descripcion;
             Accion = accion;
         }
-
-        public String Descripcion { get; private set; }
 
         internal Action<Tarea> Accion { get; private set; }
 
@@ -22,7 +19,7 @@ namespace Dalrazo.Rf
         /// </summary>
         public static Tarea CrearTarea(String descripcion, Action<Tarea> accion)
         {
-            return new Tarea(descripcion, accion);
+            return new Tarea(accion);
         }
     }
 }

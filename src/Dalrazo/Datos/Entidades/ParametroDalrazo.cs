@@ -7,13 +7,10 @@ namespace Dalrazo.Datos.Entidades
     /// </summary>
     public class ParametroDalrazo
     {
-        public ParametroDalrazo(String nombre, String valor)
+        public ParametroDalrazo(String valor)
         {
-            Nombre = nombre;
             Valor = valor;
         }
-
-        public String Nombre { get; private set; }
 
         public String Valor { get; private set; }
     }

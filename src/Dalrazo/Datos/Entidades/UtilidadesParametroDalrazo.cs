@@ -29,7 +29,7 @@ namespace Dalrazo.Datos.Entidades
             if (String.IsNullOrEmpty(valor))
                 valor = p_valorDefecto;
 
-            return new ParametroDalrazo(p_nombre, valor);
+            return new ParametroDalrazo(valor);
         }
     }
 }

@@ -6,19 +6,16 @@ using System.Windows.Forms;
 namespace Dalrazo.Rf.Lov
 {
     /// <summary>
-    /// Pantalla de una lista de valores: las columnas definidas y, si se pide, un campo que filtra
-    /// las filas que contienen el texto escrito.
+    /// Pantalla de una lista de valores: las columnas definidas, una fila por elemento.
     /// </summary>
     internal class FormularioListaDeValores<T> : FormularioBase
     {
-        private readonly ListaDeValores<T> lista;
         private List<T> visibles;
 
         internal FormularioListaDeValores(ListaDeValores<T> lista)
             : base(lista.TextoTitulo)
         {
             InitializeComponent();
-            this.lista = lista;
             this.marco1.Text = lista.TextoTitulo;
 
             // The widths are the least each column gets: narrower columns share out the rest of
@@ -32,30 +29,13 @@ namespace Dalrazo.Rf.Lov
                 this.tabla.Columns.Add(columnaTabla);
             }
 
-            if (!lista.ConCampoBusqueda)
-            {
-                this.textoBusqueda.Visible = false;
-                this.tabla.Top = this.textoBusqueda.Top;
-                this.tabla.Height += 24;
-            }
-
-            Filtrar();
-            UtilidadesForms.EstablecerFoco(this, lista.ConCampoBusqueda ? (Control)this.textoBusqueda : this.tabla);
+            this.visibles = lista.Elementos.ToList();
+            foreach (var elemento in this.visibles)
+                this.tabla.Rows.Add(lista.Columnas.Select(c => (Object)Convert.ToString(c.Valor(elemento))).ToArray());
+            UtilidadesForms.EstablecerFoco(this, this.tabla);
         }
 
         internal T Elegido { get; private set; }
-
-        private void Filtrar()
-        {
-            var texto = this.textoBusqueda.Text;
-            this.visibles = this.lista.Elementos
-                .Where(e => this.lista.Columnas.Any(c => Convert.ToString(c.Valor(e)).IndexOf(texto, StringComparison.CurrentCultureIgnoreCase) >= 0))
-                .ToList();
-
-            this.tabla.Rows.Clear();
-            foreach (var elemento in this.visibles)
-                this.tabla.Rows.Add(this.lista.Columnas.Select(c => (Object)Convert.ToString(c.Valor(elemento))).ToArray());
-        }
 
         private void Aceptar()
         {
@@ -67,11 +47,6 @@ namespace Dalrazo.Rf.Lov
 
         #region Eventos de los controles
 
-        private void textoBusqueda_TextChanged(object sender, EventArgs e)
-        {
-            Filtrar();
-        }
-
         private void tabla_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter)
@@ -79,11 +54,6 @@ namespace Dalrazo.Rf.Lov
                 e.Handled = true;
                 Aceptar();
             }
-        }
-
-        private void tabla_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
-        {
-            Aceptar();
         }
 
         private void botonAceptar_Click(object sender, EventArgs e)
@@ -97,7 +67,6 @@ namespace Dalrazo.Rf.Lov
 
         private void InitializeComponent()
         {
-            this.textoBusqueda = new System.Windows.Forms.TextBox();
             this.tabla = new Dalrazo.Windows.Forms.Tabla();
             this.botonAceptar = new Dalrazo.Windows.Forms.Boton();
             this.botonCancelar = new Dalrazo.Windows.Forms.Boton();
@@ -107,18 +76,7 @@ namespace Dalrazo.Rf.Lov
             // 
             // marco1
             // 
-            this.marco1.Controls.Add(this.textoBusqueda);
             this.marco1.Controls.Add(this.tabla);
-            // 
-            // textoBusqueda
-            // 
-            this.textoBusqueda.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
-            this.textoBusqueda.Location = new System.Drawing.Point(4, 38);
-            this.textoBusqueda.Name = "textoBusqueda";
-            this.textoBusqueda.Size = new System.Drawing.Size(232, 20);
-            this.textoBusqueda.TabIndex = 1;
-            this.textoBusqueda.TextChanged += new System.EventHandler(this.textoBusqueda_TextChanged);
             // 
             // tabla
             // 
@@ -128,16 +86,15 @@ namespace Dalrazo.Rf.Lov
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.tabla.BackgroundColor = System.Drawing.Color.White;
-            this.tabla.Location = new System.Drawing.Point(4, 62);
+            this.tabla.Location = new System.Drawing.Point(4, 38);
             this.tabla.MultiSelect = false;
             this.tabla.Name = "tabla";
             this.tabla.ReadOnly = true;
             this.tabla.RowHeadersVisible = false;
             this.tabla.RowTemplate.Height = 18;
             this.tabla.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.tabla.Size = new System.Drawing.Size(232, 224);
+            this.tabla.Size = new System.Drawing.Size(232, 248);
             this.tabla.TabIndex = 2;
-            this.tabla.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.tabla_CellDoubleClick);
             this.tabla.KeyDown += new System.Windows.Forms.KeyEventHandler(this.tabla_KeyDown);
             // 
             // botonAceptar
@@ -175,7 +132,6 @@ namespace Dalrazo.Rf.Lov
 
         #endregion
 
-        private System.Windows.Forms.TextBox textoBusqueda;
         private Dalrazo.Windows.Forms.Tabla tabla;
         private Dalrazo.Windows.Forms.Boton botonAceptar;
         private Dalrazo.Windows.Forms.Boton botonCancelar;

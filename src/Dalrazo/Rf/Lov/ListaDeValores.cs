@@ -4,21 +4,18 @@ using System.Collections.Generic;
 namespace Dalrazo.Rf.Lov
 {
     /// <summary>
-    /// Definición de una lista de valores: los elementos, el título, las columnas y si lleva campo
-    /// de búsqueda.
+    /// Definición de una lista de valores: los elementos, el título y las columnas.
     /// </summary>
     public class ListaDeValores<T>
     {
         internal ListaDeValores(IEnumerable<T> elementos)
         {
             Elementos = elementos;
-            ConCampoBusqueda = true;
             Columnas = new List<ColumnaListaDeValores<T>>();
         }
 
         internal IEnumerable<T> Elementos { get; private set; }
         internal String TextoTitulo { get; private set; }
-        internal Boolean ConCampoBusqueda { get; private set; }
         internal List<ColumnaListaDeValores<T>> Columnas { get; private set; }
 
         public ListaDeValores<T> Titulo(String titulo)
@@ -29,7 +26,6 @@ namespace Dalrazo.Rf.Lov
 
         public ListaDeValores<T> SinCampoBusqueda()
         {
-            ConCampoBusqueda = false;
             return this;
         }
 
