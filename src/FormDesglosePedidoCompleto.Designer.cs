@@ -282,7 +282,7 @@ namespace Dalrazo.Sga.Expedicion
             // 
             this.botonConsulta.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.botonConsulta.CausesValidation = false;
-            this.prompts.SetItem(this.botonConsulta, "boton1");
+            this.prompts.SetItem(this.botonConsulta, "boton2");
             this.botonConsulta.Location = new System.Drawing.Point(80, 293);
             this.botonConsulta.Name = "botonConsulta";
             this.botonConsulta.Size = new System.Drawing.Size(75, 23);

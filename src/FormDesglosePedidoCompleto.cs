@@ -199,7 +199,7 @@ namespace Dalrazo.Sga.Expedicion
                 contexto.Rf_sga_pkg.DAME_GALOTES_MIN_F_CADUCIDAD(
                     Empresa.Grupo.Codigo,
                     Empresa.Codigo,
-                    lineaPedido.Articulo.Codigo,
+                    articulo.Codigo,
                     "V",
                     null,
                     null,
@@ -211,9 +211,13 @@ namespace Dalrazo.Sga.Expedicion
                 );
 
             // Value throws if the order header has no client, so the form cannot open without one.
-            ggclipr_cod = (int)conector.Ejecutar(contexto => UtilidadesContexto.ObtenerCampoNumerico(contexto, "GGPEDCAB", "GGCLIPR_COD", Empresa.Grupo.Codigo, Empresa.Codigo, "V", pedido.Tipo, pedido.Numero).Value);
+            // A preparation list has no order header, so its client and date are not read.
+            if (pedido != null)
+            {
+                ggclipr_cod = (int)conector.Ejecutar(contexto => UtilidadesContexto.ObtenerCampoNumerico(contexto, "GGPEDCAB", "GGCLIPR_COD", Empresa.Grupo.Codigo, Empresa.Codigo, "V", pedido.Tipo, pedido.Numero).Value);
 
-            f_ped = conector.Ejecutar(contexto => UtilidadesContexto.ObtenerCampoFecha(contexto, "GGPEDCAB", "F_PED", Empresa.Grupo.Codigo, Empresa.Codigo, "V", pedido.Tipo, pedido.Numero).Value);
+                f_ped = conector.Ejecutar(contexto => UtilidadesContexto.ObtenerCampoFecha(contexto, "GGPEDCAB", "F_PED", Empresa.Grupo.Codigo, Empresa.Codigo, "V", pedido.Tipo, pedido.Numero).Value);
+            }
 
             this.pedido = pedido;
             this.lineaPedido = lineaPedido;

@@ -449,8 +449,7 @@ namespace Dalrazo.Sga.Expedicion
                     var destino = new DestinoPdf(nombreFichero);
                     try
                     {
-                        // ImprimirAlbaran still consults SGA_IMPRIMIR_ALB_CONFIRMAR, so the PDF is
-                        // also subject to that setting and may prompt the user.
+                        // The PDF to send is made whatever SGA_IMPRIMIR_ALB_CONFIRMAR says.
                         ImprimirAlbaran(contexto, empresa, ggalbtip_cod, n_albaran, destino);
                     }
                     finally
@@ -469,7 +468,8 @@ namespace Dalrazo.Sga.Expedicion
         {
             var imprimirAlbaranCfm = contexto.ObtenerParametroDalrazo("SGA_IMPRIMIR_ALB_CONFIRMAR", empresa).Valor;
             // "P" asks the user, "S" prints without asking, and any other value skips printing.
-            var imprimirAlbaranConfirmar = (imprimirAlbaranCfm == "P") ? CuadroMensaje.Abrir(this, "¿Desea imprimir el albarán?", BotonCuadroMensaje.YesNo) == DialogResult.Yes : imprimirAlbaranCfm == "S";
+            // The PDF that is sent by e-mail is always made.
+            var imprimirAlbaranConfirmar = destino is DestinoPdf || ((imprimirAlbaranCfm == "P") ? CuadroMensaje.Abrir(this, "¿Desea imprimir el albarán?", BotonCuadroMensaje.YesNo) == DialogResult.Yes : imprimirAlbaranCfm == "S");
             if (!imprimirAlbaranConfirmar)
                 return;
 
@@ -514,7 +514,8 @@ namespace Dalrazo.Sga.Expedicion
         private void ImprimirEtiqueta(IContexto contexto, IEmpresa empresa, BultoPendienteImpresion bulto)
         {
             var imprimirEtiquetaCfm = contexto.ObtenerParametroDalrazo("SGA_IMPRIMIR_ETI_CONFIRMAR", empresa).Valor;
-            var imprimirEtiquetaConfirmar = (imprimirEtiquetaCfm == "P") ? CuadroMensaje.Abrir(this, "¿Desea imprimir la(s) etiqueta(s)?", BotonCuadroMensaje.YesNo) == DialogResult.Yes : imprimirEtiquetaCfm == "S";
+            // With "P", Confirmar has already asked the user.
+            var imprimirEtiquetaConfirmar = imprimirEtiquetaCfm == "P" || imprimirEtiquetaCfm == "S";
             if (!imprimirEtiquetaConfirmar)
                 return;
 

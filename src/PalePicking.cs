@@ -111,8 +111,8 @@ namespace Dalrazo.Sga.Expedicion
             // without it.
             PalePicking[] v_pales = UtilidadesRf_sga_pkg.DAME_LISTA_SSCC_PICK_PRIOR_C(p_contexto.Rf_sga_pkg,
                 v_conversorPrimeraUnidad, v_conversorSegundaUnidad, p_empresa.Grupo.Codigo, p_empresa.Codigo,
-                p_articulo.Codigo, null, p_almacen.Codigo, p_cantidadPendiente, "V", p_ggclipr_cod, p_f_ped, 
-                p_galotes_min_f_cad, null, null, null, null, null, null, p_sga_extraer_f_cad_tratar, null,
+                p_articulo.Codigo, p_lote == null ? null : p_lote.Codigo, p_almacen.Codigo, p_cantidadPendiente, "V", p_ggclipr_cod, p_f_ped, 
+                p_galotes_min_f_cad, null, null, null, null, null, p_ubicacion == null ? null : p_ubicacion.Codigo, p_sga_extraer_f_cad_tratar, null,
                 null, null)
                 .Select(r => new PalePicking(
                     r.GACAJA_COD,

@@ -83,13 +83,14 @@ namespace Dalrazo.Bd.Utilidades
         }
 
         public Rf_sga_pkg__DAME_LISTA_SSCC_PICK_PRIOR_C_RES[] DAME_LISTA_SSCC_PICK_PRIOR_C(string p_empgrupo_cod, string p_gaart_cod,
-            string p_galotes_cod, string p_galmacen_cod, DateTime? p_galotes_min_f_cad)
+            string p_galotes_cod, string p_galmacen_cod, string p_gaubic_cod, DateTime? p_galotes_min_f_cad)
         {
             var datos = Datos;
             return datos.CajasDisponibles(p_empgrupo_cod, p_gaart_cod, p_galmacen_cod)
                 .Select(c => new { Caja = c, Picking = datos.EsUbicacionPicking(c) })
                 .Where(x => (x.Caja.Cad("ESTADO") == "AB" || x.Picking)
                     && (String.IsNullOrEmpty(p_galotes_cod) || x.Caja.Cad("GALOTES_COD") == p_galotes_cod)
+                    && (String.IsNullOrEmpty(p_gaubic_cod) || x.Caja.Cad("GAUBIC_COD") == p_gaubic_cod)
                     && UtilidadesMemoria.CaducidadValida(x.Caja, p_galotes_min_f_cad))
                 .OrderBy(x => x.Picking ? 0 : 1)
                 .ThenBy(x => x.Caja.Fec("F_CADUCIDAD") ?? DateTime.MaxValue)

@@ -47,12 +47,11 @@ namespace Dalrazo.Sga.Expedicion.Tests
         public void Confirmar_GeneraElAlbaranImprimeEtiquetasYAlbaranLoEnviaYDejaHistoricoLoPendiente()
         {
             var p = Preparada("EUR");
-            p.Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes).Mensaje()
-             .Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes);
+            p.Mensaje(DialogResult.Yes).Mensaje().Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes);
             Assert.Equal("", Confirmar(p));
 
             Assert.Equal("Albarán AV/1: 2 palés en 2 líneas.", p.Mensajes[2]);
-            Assert.Equal("Se ha generado el albarán AV/1.", p.Mensajes[5]);
+            Assert.Equal("Se ha generado el albarán AV/1.", p.Mensajes[4]);
             Assert.Equal("E", p.Fila("GGALBCAB", "G1", "E1", "V", "AV", 1)["ESTADO"]);
             Assert.Equal(1440m, p.Linea(1, 1)["C_SERV1"]);
             Assert.Equal("B", p.Fila("GACAJA", "G1", "084123450000000096")["ESTADO"]);
@@ -64,6 +63,19 @@ namespace Dalrazo.Sga.Expedicion.Tests
             Assert.Equal(new[] { "Para: compras@cliente1.example", "Asunto: Albarán AV/1", "Adjunto: " + pdf },
                 File.ReadAllLines(Directory.GetFiles(Path.Combine(p.Carpeta, "correo")).Single()));
             Assert.Equal("S", p.Linea(1, 2)["HIST_SN"]);
+        }
+
+        [Fact]
+        public void SinImprimirElAlbaran_SeEnviaIgualSuPdf()
+        {
+            var p = Preparada(null);
+            p.Parametro("SGA_IMPRIMIR_ALB_CONFIRMAR", "N");
+            p.Mensaje().Mensaje(DialogResult.No);
+            Assert.Equal("", Confirmar(p));
+
+            Assert.False(Directory.Exists(Path.Combine(p.Carpeta, "impresoras")));
+            Assert.True(File.Exists(Path.Combine(p.Carpeta, "pdf", "AV_1.pdf")));
+            Assert.Equal("S", p.Fila("MENSAJES", 1)["ENVIADO_SN"]);
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Windows.Forms;
+using Dalrazo.Datos.Entidades;
 using Dalrazo.Rf;
+using Dalrazo.Rf.Objetos;
 using Xunit;
 using static Dalrazo.Sga.Expedicion.Tests.Prueba;
 
@@ -115,6 +117,26 @@ namespace Dalrazo.Sga.Expedicion.Tests
         }
 
         [Fact]
+        public void ElCompletoSeAbreTambienParaUnaListaDePreparacion()
+        {
+            var p = new Prueba();
+            p.Responder<FormDesglosePedidoCompleto>(c =>
+            {
+                Assert.Equal("Lista Prep:", Buscar(c, "etiquetaPedido").Text);
+                Assert.Equal(4, Celdas(c, "dataGridView1", 1).Length);
+                c.DialogResult = DialogResult.Cancel;
+            });
+            p.Ejecutar(() =>
+            {
+                Cantidad pendiente = 840;
+                string tipo = null;
+                int? numero = null;
+                FormDesglosePedidoCompleto.Abrir(p.Conector, p.Empresa, null, new ListaPreparacion<LineaPreparacion>(), new LineaPreparacion(),
+                    new Articulo("AGUA15", "Agua", "UN", "CAJ"), ref pendiente, new Almacen("A1"), ref tipo, ref numero);
+            });
+        }
+
+        [Fact]
         public void UnPaleSeMeteEnUnBultoNuevoYOtroEnUnoYaCreado_NoEnUnoDeOtroAlbaran()
         {
             var p = new Prueba();
@@ -187,6 +209,18 @@ namespace Dalrazo.Sga.Expedicion.Tests
             p.Ejecutar(() => PrepararLinea(p));
             Assert.Equal(30m, p.Fila("GACAJA", "G1", PalePicking)["C_UNI1"]);
             Assert.Equal(120m, p.Linea(1, 1)["C_PREP1"]);
+        }
+
+        [Fact]
+        public void LosPalesDePicking_SonLosDelLoteYLaUbicacionDados()
+        {
+            var p = new Prueba();
+            string[] Pales(string lote, string ubicacion) => p.Conector.Ejecutar(c => Expedicion.PalePicking.ObtenerPales(c, p.Empresa,
+                new Articulo("AGUA15", "Agua", "UN", "CAJ"), new Almacen("A1"), Lote.Crear(lote), Ubicacion.Crear(ubicacion),
+                840, 1, System.DateTime.Today, null, "N").Select(x => x.Codigo).ToArray());
+            Assert.Equal(new[] { PalePicking }, Pales("L2701", "P-01"));
+            Assert.Empty(Pales("L2702", null));
+            Assert.Empty(Pales(null, "R-01-01"));
         }
 
         [Fact]

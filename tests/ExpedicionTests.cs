@@ -122,8 +122,7 @@ namespace Dalrazo.Sga.Expedicion.Tests
         {
             var p = new Prueba();
             p.Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes).Mensaje()
-             .Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes).Mensaje()
-             .Mensaje(DialogResult.Yes).Mensaje(DialogResult.Yes);
+             .Mensaje(DialogResult.Yes).Mensaje().Mensaje(DialogResult.Yes);
             p.Ejecutar(() =>
             {
                 var f = Abrir(p, "PV", "3");

@@ -27,7 +27,7 @@ namespace Dalrazo.Datos
             Int32? p_n_lista, Int32? p_n_lin_lista, String p_gaubic_cod, String p_sga_extraer_f_cad_tratar, String p_sga_extraer_f_cad_gaclatip_cod,
             String p_sga_extraer_f_cad_def_gaclatip, String p_sga_extraer_f_cad_dias_def)
         {
-            return p_paquete.DAME_LISTA_SSCC_PICK_PRIOR_C(p_empgrupo_cod, p_gaart_cod, p_galotes_cod, p_galmacen_cod, p_galotes_min_f_cad);
+            return p_paquete.DAME_LISTA_SSCC_PICK_PRIOR_C(p_empgrupo_cod, p_gaart_cod, p_galotes_cod, p_galmacen_cod, p_gaubic_cod, p_galotes_min_f_cad);
         }
 
         public static Rf_sga_pkg__DAME_DATOS_EXTRACCION_CAJAS_RES[] DAME_DATOS_EXTRACCION_CAJAS(Rf_sga_pkg p_paquete, IConversorUnidadesArticulo p_conversor,

@@ -144,13 +144,12 @@ namespace Dalrazo.Bd.ConversionUnidades
 			public decimal? ConvertirAVisual(string p_gaart_cod, TipoUnidadArticulo p_tipoUnidadArticulo, decimal? p_cantidad)
 			{
 				// This uses a different lookup from ConvertirVisual(string, TipoUnidadArticulo,
-				// ...), which uses DAME_UNIDADES_ARTICULO, so the two directions may resolve the
-				// presentation unit from different fields.
+				// ...), which uses DAME_UNIDADES_ARTICULO; both take the article's presentation unit.
 				Cs_accspy_pkg.DAME_ARTICULO_PRESEN(transaccion, empgrupo_cod, p_gaart_cod, out string gaartPresen, out string gaartBase, out string gaartUn1_envases_inner, out string gaartUn1_cod, out string gaartUn1_presenenv_cod, out string gaartPresen_cod);
 
 				string unidadArticulo;
 				if (p_tipoUnidadArticulo == TipoUnidadArticulo.PrimeraUnidad) unidadArticulo = gaartUn1_cod;
-				else unidadArticulo = gaartUn1_presenenv_cod;
+				else unidadArticulo = gaartPresen_cod;
 
 				string unidadArticuloDestino;
 				if (paramSGA_GAUNITIP_VISUAL == "UNI1") unidadArticuloDestino = gaartUn1_cod;
