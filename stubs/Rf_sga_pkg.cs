@@ -30,8 +30,7 @@ namespace Dalrazo.Bd.Utilidades
             var cajas = Datos.Filas("GACAJA")
                 .Where(c => c.Cad("EMPGRUPO_COD") == p_empgrupo_cod && c.Cad("GAART_COD") == p_gaart_cod && c.Cad("GALMACEN_COD") == p_galmacen_cod
                     && c.Cad("ESTADO") == "A" && c.Cad("EXPEDICION_SN") != "S" && c.Dec("C_UNI1") > 0
-                    && (String.IsNullOrEmpty(p_galotes_cod) || c.Cad("GALOTES_COD") == p_galotes_cod)
-                    && (String.IsNullOrEmpty(p_gaubic_cod) || c.Cad("GAUBIC_COD") == p_gaubic_cod)
+                    && UtilidadesMemoria.DelLoteYUbicacion(c, p_galotes_cod, p_gaubic_cod)
                     && UtilidadesMemoria.CaducidadValida(c, p_galotes_min_f_cad)
                     && (!p_c_pendiente1.HasValue || c.Dec("C_UNI1") <= p_c_pendiente1.Value))
                 .OrderBy(c => c.Fec("F_CADUCIDAD") ?? DateTime.MaxValue)
@@ -89,8 +88,7 @@ namespace Dalrazo.Bd.Utilidades
             return datos.CajasDisponibles(p_empgrupo_cod, p_gaart_cod, p_galmacen_cod)
                 .Select(c => new { Caja = c, Picking = datos.EsUbicacionPicking(c) })
                 .Where(x => (x.Caja.Cad("ESTADO") == "AB" || x.Picking)
-                    && (String.IsNullOrEmpty(p_galotes_cod) || x.Caja.Cad("GALOTES_COD") == p_galotes_cod)
-                    && (String.IsNullOrEmpty(p_gaubic_cod) || x.Caja.Cad("GAUBIC_COD") == p_gaubic_cod)
+                    && UtilidadesMemoria.DelLoteYUbicacion(x.Caja, p_galotes_cod, p_gaubic_cod)
                     && UtilidadesMemoria.CaducidadValida(x.Caja, p_galotes_min_f_cad))
                 .OrderBy(x => x.Picking ? 0 : 1)
                 .ThenBy(x => x.Caja.Fec("F_CADUCIDAD") ?? DateTime.MaxValue)

@@ -129,6 +129,13 @@ namespace Dalrazo.Bd.Utilidades
                 && c.Cad("GALMACEN_COD") == p_galmacen_cod && EsActiva(c) && c.Cad("EXPEDICION_SN") != "S" && c.Dec("C_UNI1") > 0);
         }
 
+        /// <summary>Del lote y de la ubicación dados (sin lote o sin ubicación, vale cualquiera).</summary>
+        public static bool DelLoteYUbicacion(DataRow p_caja, string p_galotes_cod, string p_gaubic_cod)
+        {
+            return (String.IsNullOrEmpty(p_galotes_cod) || p_caja.Cad("GALOTES_COD") == p_galotes_cod)
+                && (String.IsNullOrEmpty(p_gaubic_cod) || p_caja.Cad("GAUBIC_COD") == p_gaubic_cod);
+        }
+
         /// <summary>Caducidad no anterior a la mínima (sin mínima o sin caducidad, vale).</summary>
         public static bool CaducidadValida(DataRow p_caja, DateTime? p_min_f_cad)
         {
