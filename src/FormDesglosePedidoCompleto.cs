@@ -332,9 +332,9 @@ namespace Dalrazo.Sga.Expedicion
 
                 // These copies are what ExtraerCompleto updates by ref. The form properties change
                 // only after the task has run, so a failure before that leaves them as they were.
-                var v_gaplaexp_cod_1 = this.Ggalbtip_cod;
-                var v_cgalbac_n_albaran_1 = this.N_albaran;
-                var p_n_lin_1 = N_lin;
+                var v_ggalbtip_cod = this.Ggalbtip_cod;
+                var v_n_albaran = this.N_albaran;
+                var v_n_lin = N_lin;
 
                 if (!string.IsNullOrEmpty(codigoPale))
                 {
@@ -471,16 +471,16 @@ namespace Dalrazo.Sga.Expedicion
 
                 var tarea = Tarea.CrearTarea("Extrayendo", notificador =>
                 {
-                    this.ExtraerCompleto(codigoPale, ref v_gaplaexp_cod_1, ref v_cgalbac_n_albaran_1, ref p_n_lin_1, gvpalletip_cod, n_bulto);
+                    this.ExtraerCompleto(codigoPale, ref v_ggalbtip_cod, ref v_n_albaran, ref v_n_lin, gvpalletip_cod, n_bulto);
                 });
 
                 Rf.ProgresoTarea.Ejecutar(tarea, mostrarProgreso: false);
 
                 // Later extractions from this dialog reuse the albarán and line the server
                 // assigned, and Abrir hands them back to the caller.
-                Ggalbtip_cod = v_gaplaexp_cod_1;
-                N_albaran = v_cgalbac_n_albaran_1;
-                N_lin = p_n_lin_1;
+                Ggalbtip_cod = v_ggalbtip_cod;
+                N_albaran = v_n_albaran;
+                N_lin = v_n_lin;
 
                 var cant = conector.Ejecutar(contexto =>
                      UtilidadesRf_sga_pkg.DAME_DATOS_EXTRACCION_CAJAS(
@@ -618,8 +618,8 @@ namespace Dalrazo.Sga.Expedicion
                         throw new Exception(msjErr);
                     }
 
-                    decimal? cantPedida;
-                    decimal? cantPendiente;
+                    decimal? cantPendiente1;
+                    decimal? cantPendiente2;
 
                     // The form's pending quantity is replaced from this read, so the next refresh
                     // and Abrir both see the value after the take-out.
@@ -633,11 +633,11 @@ namespace Dalrazo.Sga.Expedicion
                         pedido.Tipo,
                         pedido.Numero,
                         lineaPedido.Numero,
-                        out cantPedida,
-                        out cantPendiente);
+                        out cantPendiente1,
+                        out cantPendiente2);
 
-                    cantidadPendiente = new Cantidad(cantPedida.Value);
-                    cantidadPendiente2 = (Cantidad?)cantPendiente;
+                    cantidadPendiente = new Cantidad(cantPendiente1.Value);
+                    cantidadPendiente2 = (Cantidad?)cantPendiente2;
                 }
             });
 

@@ -422,11 +422,11 @@ namespace Dalrazo.Sga.Expedicion
 
         private void EnviarAlbaran(IContexto contexto, IEmpresa empresa, string ggalbtip_cod, int? n_albaran)
         {
-            var sgaEnviarAlbCond = contexto.ObtenerParametroDalrazo("SGA_ENVIAR_ALB_CONFIRMAR", empresa).Valor;
+            var sgaEnviarAlbConfirmar = contexto.ObtenerParametroDalrazo("SGA_ENVIAR_ALB_CONFIRMAR", empresa).Valor;
 
             // Only the value "S" enables the PDF. Any other value, including an empty one, skips
             // it.
-            if (sgaEnviarAlbCond == "S")
+            if (sgaEnviarAlbConfirmar == "S")
             {
                 var emailPath = contexto.ObtenerParametroDalrazo("DALRAZO_EMAIL_PATH").Valor;
                 // The file is named type_number.pdf; for example, type "A" and number 15 give
@@ -456,8 +456,8 @@ namespace Dalrazo.Sga.Expedicion
                     {
                         // Runs even when generation throws, so pending messages are always
                         // dispatched once the send was registered.
-                        var sgaAlbarancPreparaUsrtmensaErr = contexto.ObtenerParametroDalrazo("SGA_ALBARANES_USRTMENSA_ERR").Valor;
-                        contexto.Cs_accspy_pkg.ENVIAR_MENSAJES(null, sgaAlbarancPreparaUsrtmensaErr);
+                        var sgaAlbaranesUsrtmensaErr = contexto.ObtenerParametroDalrazo("SGA_ALBARANES_USRTMENSA_ERR").Valor;
+                        contexto.Cs_accspy_pkg.ENVIAR_MENSAJES(null, sgaAlbaranesUsrtmensaErr);
                     }
                 }
             }

@@ -47,15 +47,13 @@ namespace Dalrazo.Sga.Expedicion
             get { return Ubicacion.Codigo; }
         }
 
-        public PalesPorUbicacion(Ubicacion ubicacion, String codigoPale, Cantidad cantidad, String codigoPaleCorto)
+        public PalesPorUbicacion(Ubicacion ubicacion, String codigoPaleLargo, Cantidad cantidad, String codigoPaleCorto)
         {
             this.Ubicacion = ubicacion;
-            // The constructor's codigoPale argument goes to CodigoPaleLargo and codigoPaleCorto to
-            // CodigoPale, so CodigoPale holds the shortened display form and CodigoPaleLargo the
-            // full code.
+            // CodigoPale holds the shortened display form and CodigoPaleLargo the full code.
             this.CodigoPale = codigoPaleCorto;
             this.Cantidad = cantidad;
-            this.CodigoPaleLargo = codigoPale;
+            this.CodigoPaleLargo = codigoPaleLargo;
         }
 
         public static PalesPorUbicacion[] ObtenerPales(IContexto p_contexto, IEmpresa p_empresa,
