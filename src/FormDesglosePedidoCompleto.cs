@@ -328,7 +328,7 @@ namespace Dalrazo.Sga.Expedicion
         {
             try
             {
-                string codigoPale = (string)textoPale.ObtenerValorClave((string)"00");
+                string codigoPale = (string)textoPale.ObtenerValorClave("00");
 
                 // These copies are what ExtraerCompleto updates by ref. The form properties change
                 // only after the task has run, so a failure before that leaves them as they were.
@@ -637,7 +637,7 @@ namespace Dalrazo.Sga.Expedicion
                         out cantPendiente2);
 
                     cantidadPendiente = new Cantidad(cantPendiente1.Value);
-                    cantidadPendiente2 = (Cantidad?)cantPendiente2;
+                    cantidadPendiente2 = cantPendiente2;
                 }
             });
 
@@ -706,7 +706,7 @@ namespace Dalrazo.Sga.Expedicion
         /// </summary>
         private void botonConsulta_Click(object sender, EventArgs e)
         {
-            var cajas = conector.Ejecutar(p_contexto => PalesPorUbicacion.ObtenerPales(p_contexto, Empresa, articulo, almacen, (Lote)null, (Ubicacion)null, (Cantidad?)null, ggclipr_cod, f_ped, galotes_min_f_cad, "PRIMERA", paramSGA_EXTRAER_F_CAD_TRATAR));
+            var cajas = conector.Ejecutar(p_contexto => PalesPorUbicacion.ObtenerPales(p_contexto, Empresa, articulo, almacen, null, null, null, ggclipr_cod, f_ped, galotes_min_f_cad, "PRIMERA", paramSGA_EXTRAER_F_CAD_TRATAR));
 
             UtilidadesListaDeValores.Mostrar(
                 UtilidadesListaDeValores.ListaDeValores(cajas)

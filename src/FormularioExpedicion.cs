@@ -327,7 +327,7 @@ namespace Dalrazo.Sga.Expedicion
                     var pEmpCod = contexto.CrearParametroAlfanumerico("P_EMP_COD", Empresa.Codigo);
                     var pTipVc = contexto.CrearParametroAlfanumerico("P_TIP_VC", "V");
                     var pGgalbtipCod = contexto.CrearParametroAlfanumerico("P_GGALBTIP_COD", Ggalbtip_cod);
-                    var pNAlbaran = contexto.CrearParametroNumerico("P_N_ALBARAN", (decimal?)N_albaran);
+                    var pNAlbaran = contexto.CrearParametroNumerico("P_N_ALBARAN", N_albaran);
                     var pMensajeInfo = contexto.CrearParametroAlfanumerico("P_MENSAJE_INFO", DireccionParametro.Salida);
                     var pMensajeError = contexto.CrearParametroAlfanumerico("P_MENSAJE_ERROR", DireccionParametro.Salida);
 
@@ -439,7 +439,7 @@ namespace Dalrazo.Sga.Expedicion
                 var plantillaImpresion = contexto.ObtenerParametroDalrazo("PDA_ALBARANES_OPCION", empresa).Valor;
 
                 // Registrar el envío por email del albarán
-                var email = contexto.Cs_accspy_pkg.GGALBCAB_EMAIL(this.Empresa.Grupo.Codigo, this.Empresa.Codigo, "V", Ggalbtip_cod, (decimal?)N_albaran, plantillaImpresion, nombreFichero, null);
+                var email = contexto.Cs_accspy_pkg.GGALBCAB_EMAIL(this.Empresa.Grupo.Codigo, this.Empresa.Codigo, "V", Ggalbtip_cod, N_albaran, plantillaImpresion, nombreFichero, null);
 
                 // Si se ha registrado el envío generamos el documento
                 if (email > 0)

@@ -100,7 +100,7 @@ namespace Dalrazo.Sga.Expedicion
                         p_galclpr_cod: null,
                         p_sga_criterio_extraer_caja: p_sga_criterio_extraer_caja,
                         p_sga_extraer_f_cad_tratar: p_sga_extraer_f_cad_tratar).Select(
-                    r => new PalesPorUbicacion(Ubicacion.Crear(r.GAUBIC_COD), r.GACAJA_COD, (Cantidad)(r.C_UNI1 ?? 0),
+                    r => new PalesPorUbicacion(Ubicacion.Crear(r.GAUBIC_COD), r.GACAJA_COD, r.C_UNI1 ?? 0,
                                                 AcortarCodigoPale(r.GACAJA_COD, v_paramEMP_CODIGO_EAN.Length))).ToArray();
             return v_r;
         }
