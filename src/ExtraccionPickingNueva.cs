@@ -42,8 +42,7 @@ namespace Dalrazo.Sga.Expedicion
 
 			// Unlike the older form, no shortage warning is shown here. The dialog gets the pallet
 			// list, and the lot and location only affect which pallets are chosen.
-			DialogResult res = FormularioDesglosePedidoPickingNuevo.Abrir(p_conector, p_empresa, p_icono, p_pedido, p_lineaPedido, p_articulo, p_cantidadPendiente, out p_cantidadExtraida, p_almacen, p_restoPicking, ref p_ggalbtip_cod, ref p_n_albaran, pales);
-			return res;
+			return FormularioDesglosePedidoPickingNuevo.Abrir(p_conector, p_empresa, p_icono, p_pedido, p_lineaPedido, p_articulo, p_cantidadPendiente, out p_cantidadExtraida, p_almacen, p_restoPicking, ref p_ggalbtip_cod, ref p_n_albaran, pales);
 		}
 	}
 }

@@ -36,8 +36,7 @@ namespace Dalrazo.Sga.Expedicion
 			if (p_restoPicking < p_pendiente)
 				CuadroMensaje.Abrir("Las existencias no son suficientes.");
 
-			DialogResult res = FormularioDesglosePedidoPicking.Abrir(p_conector, p_empresa, p_icono, p_pedido, p_lineaPedido, p_articulo, p_pendiente, out p_extraida, p_almacen,p_restoPicking, ref p_ggalbtip_cod, ref p_n_albaran);
-			return res;
+			return FormularioDesglosePedidoPicking.Abrir(p_conector, p_empresa, p_icono, p_pedido, p_lineaPedido, p_articulo, p_pendiente, out p_extraida, p_almacen,p_restoPicking, ref p_ggalbtip_cod, ref p_n_albaran);
 		}
 	}
 }

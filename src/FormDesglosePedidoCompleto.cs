@@ -316,8 +316,7 @@ namespace Dalrazo.Sga.Expedicion
                     return codigoPale;
                 else
                 {
-                    string codigoAcortado = "..." + codigoPale.Substring(codigoPale.Length - numeroCaracteres);
-                    return codigoAcortado;
+                    return "..." + codigoPale.Substring(codigoPale.Length - numeroCaracteres);
                 }
             }
         }

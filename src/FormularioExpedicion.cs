@@ -88,8 +88,7 @@ namespace Dalrazo.Sga.Expedicion
 
         protected override IPedido ObtenerPedido(string tipo, int numeroPedido)
         {
-            var p = PedidoVenta.Obtener(Conector, Empresa, tipo, numeroPedido);
-            return p;
+            return PedidoVenta.Obtener(Conector, Empresa, tipo, numeroPedido);
         }
 
         protected override Boolean ConPedidoSinLineasPendientes(IPedido pedido)
@@ -158,9 +157,7 @@ namespace Dalrazo.Sga.Expedicion
         {
             // The second unit is only offered when PDA_UNIDAD2_SN is on and the article has a
             // second unit defined.
-            var resultado = FormularioExpedicionDetalleUbicaciones.Abrir(Conector, Icono, articulo, cantidadPendiente, cantidadPendiente2, ref detalles, paramPDA_UNIDAD2_SN && !String.IsNullOrEmpty(articulo.SegundaUnidad), identificadoresAplicacion);
-
-            return resultado;
+            return FormularioExpedicionDetalleUbicaciones.Abrir(Conector, Icono, articulo, cantidadPendiente, cantidadPendiente2, ref detalles, paramPDA_UNIDAD2_SN && !String.IsNullOrEmpty(articulo.SegundaUnidad), identificadoresAplicacion);
         }
 
         protected override Boolean PrepararLinea(ILineaPedido lineaPedido)
@@ -187,8 +184,7 @@ namespace Dalrazo.Sga.Expedicion
                 // Recargar el pedido
                 var pedidoActualizado = ObtenerPedido(Pedido.Tipo, Pedido.Numero);
                 CambiarPedido(pedidoActualizado);
-                var resultado2 = resultado == DialogResult.OK;
-                return resultado2;
+                return resultado == DialogResult.OK;
             }
             else
             {
@@ -444,8 +440,6 @@ namespace Dalrazo.Sga.Expedicion
                 // Si se ha registrado el envío generamos el documento
                 if (email > 0)
                 {
-                    var impresora = contexto.ObtenerParametroDalrazo("PDA_ALBARANES_IMPRESORA", this.Empresa).Valor;
-
                     var destino = new DestinoPdf(nombreFichero);
                     try
                     {
@@ -562,11 +556,10 @@ namespace Dalrazo.Sga.Expedicion
         {
             // Notes in the state named by SGA_GGALBCAB_GGESTADO_EXPED are left out. An empty
             // parameter disables this filter.
-            var r = this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DAME_ALBARANES_PED(this.Empresa.Grupo.Codigo, this.Empresa.Codigo, "V", pedido.Tipo, pedido.Numero)
+            return this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DAME_ALBARANES_PED(this.Empresa.Grupo.Codigo, this.Empresa.Codigo, "V", pedido.Tipo, pedido.Numero)
                 .Select(a => new AlbaranPed(a.TIPO, a.N_ALBARAN.Value, a.ESTADO, a.F_ALBARAN.Value))
                 .Where(a => String.IsNullOrEmpty(this.paramSGA_GGALBCAB_GGESTADO_EXPED) || a.Estado != this.paramSGA_GGALBCAB_GGESTADO_EXPED)
                 .ToArray());
-            return r;
         }
 
         protected override decimal ObtenerCantidadServida(IContexto p_contexto, IEmpresa p_empresa, IPedido p_pedido, ILineaPedido p_linea)

@@ -108,8 +108,9 @@ namespace Dalrazo.Sga.Expedicion
             IConversorUnidadesArticulo v_conversorSegundaUnidad = UtilidadesContexto.ObtenerConversor(p_contexto, p_empresa.Grupo, p_articulo, p_articulo.SegundaUnidad, v_codigoUnidadVisual);
 
             // Only C_UNI1 is kept as the pallet quantity; .Value throws if a row comes back
-            // without it.
-            PalePicking[] v_pales = UtilidadesRf_sga_pkg.DAME_LISTA_SSCC_PICK_PRIOR_C(p_contexto.Rf_sga_pkg,
+            // without it. The array is fully materialised, so later edits to a pallet's Cantidad
+            // never rerun the query.
+            return UtilidadesRf_sga_pkg.DAME_LISTA_SSCC_PICK_PRIOR_C(p_contexto.Rf_sga_pkg,
                 v_conversorPrimeraUnidad, v_conversorSegundaUnidad, p_empresa.Grupo.Codigo, p_empresa.Codigo,
                 p_articulo.Codigo, p_lote == null ? null : p_lote.Codigo, p_almacen.Codigo, p_cantidadPendiente, "V", p_ggclipr_cod, p_f_ped, 
                 p_galotes_min_f_cad, null, null, null, null, null, p_ubicacion == null ? null : p_ubicacion.Codigo, p_sga_extraer_f_cad_tratar, null,
@@ -122,10 +123,6 @@ namespace Dalrazo.Sga.Expedicion
                     r.PICKING_SN == "S",
                     Dalrazo.Datos.Entidades.Lote.Crear(r.LOTE)))
                 .ToArray();
-
-            // The array is fully materialised, so later edits to a pallet's Cantidad never rerun
-            // the query.
-            return v_pales;
         }
 
         #endregion

@@ -83,7 +83,7 @@ namespace Dalrazo.Sga.Expedicion
 
             // The rows come back already in extraction priority order from the package, and the
             // array keeps that order.
-            PalesPorUbicacion[] v_r = p_contexto.Rf_sga_pkg.DAME_DATOS_EXTRACCION_PRIOR_C
+            return p_contexto.Rf_sga_pkg.DAME_DATOS_EXTRACCION_PRIOR_C
                 (v_conversorUnidades,
                         p_empresa.Grupo.Codigo,
                         p_articulo.Codigo,
@@ -102,7 +102,6 @@ namespace Dalrazo.Sga.Expedicion
                         p_sga_extraer_f_cad_tratar: p_sga_extraer_f_cad_tratar).Select(
                     r => new PalesPorUbicacion(Ubicacion.Crear(r.GAUBIC_COD), r.GACAJA_COD, r.C_UNI1 ?? 0,
                                                 AcortarCodigoPale(r.GACAJA_COD, v_paramEMP_CODIGO_EAN.Length))).ToArray();
-            return v_r;
         }
 
         /// <summary>
@@ -114,8 +113,7 @@ namespace Dalrazo.Sga.Expedicion
         {
             if (string.IsNullOrEmpty(codigoPale)) return null;
             if (numeroCaracteres > codigoPale.Length)return codigoPale;
-            var v_codigoCorto = "..." + codigoPale.Substring(codigoPale.Length - numeroCaracteres);
-            return v_codigoCorto;
+            return "..." + codigoPale.Substring(codigoPale.Length - numeroCaracteres);
         }
     }
 }

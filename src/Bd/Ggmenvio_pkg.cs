@@ -35,8 +35,7 @@ namespace Dalrazo.Sga.Expedicion.Bd
             }
             try
             {
-                var ddescrip = funcion.Invoke(p_transaccion, p_ggmenvio_cod);
-                return ddescrip;
+                return funcion.Invoke(p_transaccion, p_ggmenvio_cod);
             }
             catch (Exception ex)
             {

@@ -101,8 +101,7 @@ namespace Dalrazo.Bd.ConversionUnidades
 				
 				// The argument order is the reverse of ConvertirAVisual: the display unit goes in
 				// as the source and the stored unit as the target.
-				var cantidad = Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, gaart_cod, DateTime.Now, gaunitip_des, null, gaunitip_ori, p_cantidadVisual);
-				return cantidad;
+				return Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, gaart_cod, DateTime.Now, gaunitip_des, null, gaunitip_ori, p_cantidadVisual);
 			}
 
 			public decimal? ConvertirAVisual(decimal? p_cantidad)
@@ -110,8 +109,7 @@ namespace Dalrazo.Bd.ConversionUnidades
 				if (gaunitip_ori == gaunitip_des)
 					return p_cantidad;
 
-				var cantidad = Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, gaart_cod, DateTime.Now, gaunitip_ori, null, gaunitip_des, p_cantidad);
-				return cantidad;
+				return Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, gaart_cod, DateTime.Now, gaunitip_ori, null, gaunitip_des, p_cantidad);
 			}
 		}
 
@@ -159,8 +157,7 @@ namespace Dalrazo.Bd.ConversionUnidades
 				// and is passed on to the conversion.
 				if (unidadArticulo == unidadArticuloDestino) return p_cantidad;
 
-				var cantidad = Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, p_gaart_cod, DateTime.Now, unidadArticulo, null, unidadArticuloDestino, p_cantidad);
-				return cantidad;
+				return Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, p_gaart_cod, DateTime.Now, unidadArticulo, null, unidadArticuloDestino, p_cantidad);
 			}
 
 			public decimal? ConvertirVisual(string p_gaart_cod, string p_gaunitip_cod, decimal? p_cantidadVisual)
@@ -177,8 +174,7 @@ namespace Dalrazo.Bd.ConversionUnidades
 				if (p_gaunitip_cod == unidadDestino || String.IsNullOrEmpty(p_gaunitip_cod) || String.IsNullOrEmpty(unidadDestino))
 					return p_cantidadVisual;
 
-				var cantidad = Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, p_gaart_cod, DateTime.Now, unidadDestino, null, p_gaunitip_cod, p_cantidadVisual);
-				return cantidad;
+				return Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, p_gaart_cod, DateTime.Now, unidadDestino, null, p_gaunitip_cod, p_cantidadVisual);
 			}
 
 			public decimal? ConvertirAVisual(string p_gaart_cod, string p_gaunitip_cod, decimal? p_cantidad)
@@ -194,8 +190,7 @@ namespace Dalrazo.Bd.ConversionUnidades
 				if (p_gaunitip_cod == unidadDestino || String.IsNullOrEmpty(p_gaunitip_cod) || String.IsNullOrEmpty(unidadDestino))
 					return p_cantidad;
 
-				var cantidad = Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, p_gaart_cod, DateTime.Now, p_gaunitip_cod, null, unidadDestino, p_cantidad);
-				return cantidad;
+				return Global.GAUNITIP_C_CONVER_GAART(transaccion, empgrupo_cod, p_gaart_cod, DateTime.Now, p_gaunitip_cod, null, unidadDestino, p_cantidad);
 			}
 		}
 	}
