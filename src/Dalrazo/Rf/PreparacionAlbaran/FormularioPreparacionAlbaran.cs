@@ -267,8 +267,8 @@ namespace Dalrazo.Rf.PreparacionAlbaran
 
             Conector.Ejecutar(contexto =>
             {
-                var preparada = Global.GAUNITIP_C_CONVER_GAART(contexto.Transaccion, Empresa.Grupo.Codigo, linea.Articulo.Codigo, DateTime.Today,
-                    ObtenerUnidadVisual(contexto, linea.Articulo), null, linea.Articulo.PrimeraUnidad, cantidad).Value;
+                var visual = contexto.ObtenerParametroDalrazo("SGA_GAUNITIP_VISUAL", Empresa, "UNI1").Valor;
+                var preparada = contexto.ObtenerConversor(Empresa.Grupo, linea.Articulo, linea.Articulo.PrimeraUnidad, visual).ConvertirVisual(cantidad).Value;
                 ModificarLinea(contexto, Empresa, Pedido, linea, ObtenerCantidadServida(contexto, Empresa, Pedido, linea) + preparada);
             });
             CambiarPedido(ObtenerPedido(Pedido.Tipo, Pedido.Numero));
