@@ -27,9 +27,8 @@ namespace Dalrazo.Bd.Utilidades
         List<DataRow> CajasCandidatas(string p_empgrupo_cod, string p_gaart_cod, string p_galmacen_cod, string p_galotes_cod, string p_gaubic_cod,
             decimal? p_c_pendiente1, DateTime? p_galotes_min_f_cad, string p_sga_criterio_extraer_caja)
         {
-            var cajas = Datos.Filas("GACAJA")
-                .Where(c => c.Cad("EMPGRUPO_COD") == p_empgrupo_cod && c.Cad("GAART_COD") == p_gaart_cod && c.Cad("GALMACEN_COD") == p_galmacen_cod
-                    && c.Cad("ESTADO") == "A" && c.Cad("EXPEDICION_SN") != "S" && c.Dec("C_UNI1") > 0
+            var cajas = Datos.CajasDisponibles(p_empgrupo_cod, p_gaart_cod, p_galmacen_cod)
+                .Where(c => c.Cad("ESTADO") == "A"
                     && UtilidadesMemoria.DelLoteYUbicacion(c, p_galotes_cod, p_gaubic_cod)
                     && UtilidadesMemoria.CaducidadValida(c, p_galotes_min_f_cad)
                     && (!p_c_pendiente1.HasValue || c.Dec("C_UNI1") <= p_c_pendiente1.Value))
